@@ -94,9 +94,9 @@ public class GameControll : MonoBehaviour
         // This call has an empty body, so for now it changes nothing.
         check_SPTypeItem();
 
-        // The purchased rates apply only on the ios and apk builds; every other build always gets
+        // The purchased rates apply only on the ios and gp builds; every other build always gets
         // 3600.
-        if (Data.apkType == Data.ApkType.ios || Data.apkType == Data.ApkType.apk)
+        if (Data.apkType == Data.ApkType.ios || Data.apkType == Data.ApkType.gp)
         {
             switch (gamedata.SPType)
             {

@@ -84,7 +84,7 @@ public class LoadingMain : MonoBehaviour
 
         //読み込みが進んでいるならシーンをロードする
         while (GameControll.gamedata.ChatchCopy_showed == false || Sync.progress < 0.9f || (SPControll.get_isConnect() && (Time.time - StartTime) < 5)
-            || ((Data.apkType == Data.ApkType.apk || Data.apkType == Data.ApkType.ios) && (Time.time - StartTime) < 5 && !AdMobScript.InterstitialLoaded_static()))
+            || ((Data.apkType == Data.ApkType.gp || Data.apkType == Data.ApkType.ios) && (Time.time - StartTime) < 5 && !AdMobScript.InterstitialLoaded_static()))
         {
             yield return null;
         }

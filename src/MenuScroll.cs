@@ -94,11 +94,11 @@ public class MenuScroll : MonoBehaviour {
 
 	bool isscrolling() {
 		if(ZukanScript.DetailObj.activeSelf)
-			return ZukanScript.DetailsParentScrollRect.isScroll;
+			return ZukanScript.DetailsParentScrollRect.get_isScroll();
 		else if(MenuZukanObj.activeSelf)
-			return ZukanScript.PagesParentScrollRect.isScroll;
+			return ZukanScript.PagesParentScrollRect.get_isScroll();
 		else if(MenuAlbumObj.activeSelf)
-			return AlbumScript.PagesParentScrollRect.isScroll;
+			return AlbumScript.PagesParentScrollRect.get_isScroll();
 
 		return false;
 	}

@@ -623,7 +623,7 @@ public class NiwasakiMain : MonoBehaviour {
 						} else {
 							NiwasakiMenu.OpenNoHPDialog (1);//時間
 						}
-					} else if (Data.apkType == Data.ApkType.moka || Data.apkType == Data.ApkType.ios) {
+					} else if (Data.apkType == Data.ApkType.gp || Data.apkType == Data.ApkType.ios) {
 						if (is_SP0event == true) {
 							StartOpenDoor_cor ();
 						}else{

@@ -419,7 +419,7 @@ public class NiwasakiMenu : MonoBehaviour {
 		if(Data.apkType == Data.ApkType.sugotoku){
 			//無料アプリだったら
 			OpenNoHPDialog(2);
-		}else if(Data.apkType == Data.ApkType.normal ||
+		}else if(Data.apkType == Data.ApkType.gp ||
 			Data.apkType == Data.ApkType.ios){
 			OpenNoHPDialog(3);
 		}

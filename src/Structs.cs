@@ -153,6 +153,8 @@ public class EventData
 // 妖怪アニメーションデータ
 public class AnimationData
 {
+	public enum animationTypes { 非アニメ = 0 };		// 0:画像が切り替わらない
+	public enum animationLoop { 折り返し = 2 };		// 2:最後から2番目の画像に戻る
 	public string id;						// キャラクター毎のイベントID
 	public string name;						// キャラクターの名前
 	public string zukanId;

@@ -60,7 +60,7 @@ namespace UnityBilling
 			if(m_StoreController == null)
 			{
 				// Begin to configure our connection to Purchasing
-				if(Data.apkType == Data.ApkType.ios || Data.apkType == Data.ApkType.google ){
+				if(Data.apkType == Data.ApkType.ios || Data.apkType == Data.ApkType.gp ){
 					InitializePurchasing();
 				}
 			}
@@ -77,7 +77,7 @@ namespace UnityBilling
 				RestoreButton.gameObject.SetActive (true);
 				RestoreButton.transform.localPosition = Vector3.down * 462;
 				TokusyohoButton.transform.localPosition = Vector3.down * 582;
-			} else if (Data.apkType == Data.ApkType.google) {
+			} else if (Data.apkType == Data.ApkType.gp) {
 				RestoreButton.gameObject.SetActive (false);
 				TokusyohoButton.transform.localPosition = Vector3.down * 462;
 			} else {
