@@ -1,0 +1,43 @@
+using UnityEngine;
+using Xunit;
+
+public class DataTests
+{
+    [Fact]
+    public void EveryTableLoadsThroughDataGetters()
+    {
+        Data.LoadAllData(true);
+        Assert.NotNull(Data.getEventData_byid("ev100"));
+        Assert.NotNull(Data.getEventData_byid("ev171"));
+        Assert.True(Data.getZukanDatas_bygenre(1).Length > 4);
+        Assert.NotEmpty(Data.getZukanDatas_bygenre(2));
+        Assert.NotEmpty(Data.getZukanDatas_bygenre(3));
+        foreach (int lv in new[] { 0, 1, 2, 100 })
+            for (int h = 0; h < 24; h++)
+            {
+                OpenListData open = Data.getOpenListData_bydatetime(new System.DateTime(2026, 5, 1, h, 30, 0), lv);
+                Assert.Equal(lv, open.LV);
+                foreach (string[] ev in open.eventIDs) Assert.NotNull(Data.getEventData_byid(ev[0]));
+            }
+        for (int h = 0; h < 24; h++)
+        {
+            Assert.NotEmpty(Data.get_BGNameList_GoodWeather_byHour(h));
+            Assert.NotEmpty(Data.get_BGNameList_BadWeather_byHour(h));
+        }
+        Assert.Equal(5, Data.getTorophyData_All().Length);
+        Assert.Equal(12, Data.get_BGSettingData_BGYama_All().Length);
+        Assert.All(Data.get_Weather_caseNodata(), Assert.NotNull);
+        Assert.NotNull(Data.getTipsData_byId("ht001"));
+        Assert.Equal(2, Data.getNewsData_All().Length);
+        Assert.Single(Data.getOpenListTokusyuData_All());
+    }
+
+    [Fact]
+    public void SpriteWithNoFileFallsBackToBlank()
+    {
+        Assert.Equal("ch_koke01", Data.getSprite_bypath("ch_koke01").name);
+        Assert.Equal("blank", Data.getSprite_bypath("no_such_sprite").name);
+        Assert.Equal("hp_frame01", Data.getSprite_bypath("UI/", "hp_frame01").name);
+        Assert.Null(Resources.Load("CSV/no_such_table"));
+    }
+}
