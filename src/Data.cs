@@ -2560,11 +2560,15 @@ public class Data {
             using (MemoryStream memoryStream = new MemoryStream(src))
             using (CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read))
             {
-                // A single Read is enough here because the whole ciphertext sits in memory. dst is
+                // Read may return part of the plaintext, so it is called until it returns 0. dst is
                 // sized to the ciphertext length, which is longer than the plaintext by the PKCS7
                 // padding (1 to 16 bytes). The unused tail stays zero, and DecryptAesBase64 trims
                 // those '\0' bytes.
-                cryptoStream.Read(dst, 0, dst.Length);
+                int offset = 0, readCnt;
+                while ((readCnt = cryptoStream.Read(dst, offset, dst.Length - offset)) > 0)
+                {
+                    offset += readCnt;
+                }
             }
         }
 
