@@ -85,6 +85,7 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         public static RenderTexture active;
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
     public struct Bounds

@@ -50,16 +50,18 @@ namespace UnityEngine
         {
             public Touch[] touches = new Touch[0];
             public KeyCode key;
+            public Action events;
         }
         private static readonly Queue<Frame> queue = new Queue<Frame>();
         private static Frame current = new Frame();
         private static Vector3 lastPosition;
         public static readonly LocationService location = new LocationService();
 
-        /// <summary>Queues one frame of input: the touches held in it and a key pressed in it.</summary>
-        public static void Feed(Touch[] touches, KeyCode key = KeyCode.None)
+        /// <summary>Queues one frame of input: the touches held in it, a key pressed in it, and the
+        /// pointer events the event system sends in it.</summary>
+        public static void Feed(Touch[] touches, KeyCode key = KeyCode.None, Action events = null)
         {
-            queue.Enqueue(new Frame { touches = touches ?? new Touch[0], key = key });
+            queue.Enqueue(new Frame { touches = touches ?? new Touch[0], key = key, events = events });
         }
         public static bool pending { get { return queue.Count > 0; } }
 
@@ -68,7 +70,11 @@ namespace UnityEngine
             current = queue.Count > 0 ? queue.Dequeue() : new Frame();
             if (current.touches.Length > 0) lastPosition = current.touches[0].position;
         }
-        internal static void EndFrame() { }
+        internal static void SendEvents()
+        {
+            try { current.events?.Invoke(); }
+            catch (Exception e) { PlayerLoop.LogException(e); }
+        }
         internal static void Reset() { queue.Clear(); current = new Frame(); }
 
         public static int touchCount { get { return current.touches.Length; } }

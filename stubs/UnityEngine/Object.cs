@@ -59,6 +59,7 @@ namespace UnityEngine
         {
             this.name = name;
             scene = PlayerLoop.currentScene;
+            wired = PlayerLoop.building;
             transform = new RectTransform();
             transform.gameObjectRef = this;
             components.Add(transform);

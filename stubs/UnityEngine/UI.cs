@@ -81,6 +81,7 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         public float value;
+        public UnityEngine.Events.UnityEvent onValueChanged = new UnityEngine.Events.UnityEvent();
     }
 
     public class ScrollRect : UIBehaviour
