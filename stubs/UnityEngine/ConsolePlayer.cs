@@ -172,13 +172,13 @@ namespace UnityEngine
             foreach (Component c in go.components)
             {
                 if (c is Text t && t.text.Length > 0) line.Append(" \"" + t.text.Replace("\n", "\\n") + "\"");
-                if (c is Image i && i.sprite != null) line.Append(" [" + i.sprite.name + "]");
+                if (c is Image i && i.sprite != null && i.sprite.name != "blank") line.Append(" [" + i.sprite.name + "]");
                 if (c is RawImage r && r.texture != null) line.Append(" [" + r.texture.name + "]");
             }
             var children = new StringBuilder();
             foreach (Transform child in go.transform.children)
                 if (child.gameObject.activeSelf) Describe(child.gameObject, depth + 1, children);
-            if (line.Length == 0 && children.Length == 0) return false;
+            if (line.Length == 0 && children.Length == 0 && !go.panel) return false;
             sb.Append(new string(' ', depth * 2)).Append(go.name).Append(line).Append('\n').Append(children);
             return true;
         }

@@ -51,6 +51,8 @@ namespace UnityEngine
         internal string scene;
         /// <summary>Made by the scene wiring: answers GetComponent of an engine type by adding it.</summary>
         internal bool wired;
+        /// <summary>Made for a GameObject field (a panel or dialog): the screen shows it even when empty.</summary>
+        internal bool panel;
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
 

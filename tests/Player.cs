@@ -1,0 +1,66 @@
+using System.Diagnostics;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Runs the start (example/) as a user would, with its own data folder, and prepares saves
+/// through the game's own Data.Save.</summary>
+static class Player
+{
+    static readonly string Example = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory,
+        "..", "..", "..", "..", "example", "bin", new DirectoryInfo(AppContext.BaseDirectory).Parent.Name, "net10.0", "example.dll"));
+
+    public static string NewDataDir()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "garden-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    /// <summary>Feeds the commands to the console player and returns what it printed.</summary>
+    public static string Run(string dataDir, string commands, string args = "", Dictionary<string, string> env = null)
+    {
+        var psi = new ProcessStartInfo("dotnet", "\"" + Example + "\" " + args)
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
+        };
+        psi.Environment["GAME_DATA_PATH"] = dataDir;
+        psi.Environment.Remove("GAME_SERVER");
+        psi.Environment.Remove("GAME_LOCATION");
+        if (env != null) foreach (var e in env) psi.Environment[e.Key] = e.Value;
+        using var p = Process.Start(psi);
+        p.StandardInput.Write(commands.Replace("; ", "\n") + "\nquit\n");
+        p.StandardInput.Close();
+        string output = p.StandardOutput.ReadToEnd();
+        string errors = p.StandardError.ReadToEnd();
+        Assert.True(p.WaitForExit(120000), "the player did not end");
+        Assert.DoesNotContain("Exception:", output);
+        return output + errors;
+    }
+
+    /// <summary>A save made by the game's own Data.Save: past the first run unless told otherwise.</summary>
+    public static string Save(Action<GameData> change = null, string dataDir = null)
+    {
+        dataDir ??= NewDataDir();
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataDir);
+        typeof(Data).GetField("isLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        Data.Load();
+        GameControll.gamedata.ChatchCopy_showed = true;
+        GameControll.gamedata.tutorial_showed = true;
+        change?.Invoke(GameControll.gamedata);
+        Data.Save();
+        return dataDir;
+    }
+
+    /// <summary>The save as the game reads it back.</summary>
+    public static GameData Load(string dataDir)
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataDir);
+        typeof(Data).GetField("isLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        Data.Load();
+        return GameControll.gamedata;
+    }
+
+    /// <summary>The text after the last "> show..." line the commands printed.</summary>
+    public static string LastShow(string output) { return output.Substring(output.LastIndexOf("> show")); }
+}
