@@ -88,6 +88,7 @@ public static class Scenes
                 ["DoorShadow.CharaA_Obj"] = "NiwasakiAnimation.Objs[0]",
                 ["DoorShadow.CharaB_Obj"] = "NiwasakiAnimation.Objs[1]",
                 ["DoorShadow.CharaC_Obj"] = "NiwasakiAnimation.Objs[2]",
+                ["DoorShadow.TokusyuObj"] = "NiwasakiTokusyu.NiwaObj",
             },
             // The menu pages hold their scripts, so a page's script wakes when the page first opens.
             Place =

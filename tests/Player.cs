@@ -61,6 +61,32 @@ static class Player
         return GameControll.gamedata;
     }
 
+    /// <summary>The album file as the game reads it back.</summary>
+    public static List<AlbumData> Album(string dataDir)
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataDir);
+        typeof(Data).GetField("isLoaded_AlbumData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        Data.Load_AlbumData();
+        return Data.AlbumDatas;
+    }
+
+    /// <summary>Takes two photos through the game, then fills the album to count entries like them.</summary>
+    public static void FillAlbum(string dataDir, int count)
+    {
+        Run(dataDir, "wait 12; swipe 100 600 600 600; wait 1; call NiwasakiScreenShot.push_CameraButton; wait 12; call NiwasakiScreenShot.SaveSSData");
+        AlbumData shot = Album(dataDir)[0];
+        MethodInfo clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.NonPublic | BindingFlags.Instance);
+        var more = new List<AlbumData>();
+        for (int i = Data.AlbumDatas.Count; i < count; i++)
+        {
+            var copy = (AlbumData)clone.Invoke(shot, null);
+            copy.AlbumName = shot.AlbumName + "_copy" + i;
+            copy.datetime = shot.datetime.AddMinutes(i);
+            more.Add(copy);
+        }
+        Data.Add_AlbumDatas(more.ToArray());
+    }
+
     /// <summary>The text after the last "> show..." line the commands printed.</summary>
     public static string LastShow(string output) { return output.Substring(output.LastIndexOf("> show")); }
 }
