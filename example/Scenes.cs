@@ -95,7 +95,12 @@ public static class Scenes
             {
                 ["Zukan"] = "NiwasakiMenu.MenuZukanObj",
                 ["Album"] = "NiwasakiMenu.MenuAlbumObj",
-                ["Torophy"] = "NiwasakiMenu.MenuTorophyObj",
+                // The trophy script watches the counts all through play; only its rows sit in the page.
+                ["Torophy.TorophyContents[0]"] = "NiwasakiMenu.MenuTorophyObj",
+                ["Torophy.TorophyContents[1]"] = "NiwasakiMenu.MenuTorophyObj",
+                ["Torophy.TorophyContents[2]"] = "NiwasakiMenu.MenuTorophyObj",
+                ["Torophy.TorophyContents[3]"] = "NiwasakiMenu.MenuTorophyObj",
+                ["Torophy.TorophyContents[4]"] = "NiwasakiMenu.MenuTorophyObj",
                 ["Other"] = "NiwasakiMenu.MenuOtherObj",
                 ["BillingScriptMain"] = "NiwasakiMenu.MenuOtherObj",
                 ["NiwasakiMenu.MenuZukanObj"] = "NiwasakiMenu.MenuObj",

@@ -6,6 +6,7 @@ public class DataTests
     [Fact]
     public void EveryTableLoadsThroughDataGetters()
     {
+        Player.Load(Player.NewDataDir());
         Data.LoadAllData(true);
         Assert.NotNull(Data.getEventData_byid("ev100"));
         Assert.NotNull(Data.getEventData_byid("ev171"));

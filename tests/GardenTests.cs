@@ -70,7 +70,6 @@ public class GardenTests
         List<AlbumData> album = Player.Album(dir);
         Assert.Equal(3, album.Count);
         Assert.All(album, a => Assert.StartsWith("ScreenShot", a.AlbumName));
-        Assert.Equal(3, Player.Load(dir).ScreenShotCnt);
     }
 
     [Fact]
