@@ -173,7 +173,7 @@ namespace UnityEngine
             {
                 if (c is Text t && t.text.Length > 0) line.Append(" \"" + t.text.Replace("\n", "\\n") + "\"");
                 if (c is Image i && i.sprite != null && i.sprite.name != "blank") line.Append(" [" + i.sprite.name + "]");
-                if (c is RawImage r && r.texture != null) line.Append(" [" + r.texture.name + "]");
+                if (c is RawImage r && r.texture != null) line.Append(" [" + (r.texture.name.Length > 0 ? r.texture.name : r.texture.width + "x" + r.texture.height) + "]");
             }
             var children = new StringBuilder();
             foreach (Transform child in go.transform.children)

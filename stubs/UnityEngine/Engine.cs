@@ -97,7 +97,16 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1;
+        private float volumeValue = 1;
+        public float volume
+        {
+            get { return volumeValue; }
+            set
+            {
+                if (isPlaying && value != volumeValue) Console.WriteLine("[Sound] " + (clip != null ? clip.name : "(none)") + " volume " + value.ToString("0.##"));
+                volumeValue = value;
+            }
+        }
         public bool loop;
         public bool isPlaying { get; private set; }
         public void Play()
