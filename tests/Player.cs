@@ -10,6 +10,22 @@ static class Player
     static readonly string Example = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory,
         "..", "..", "..", "..", "example", "bin", new DirectoryInfo(AppContext.BaseDirectory).Parent.Name, "net10.0", "example.dll"));
 
+    static readonly Lazy<StandInServer.Server> server = new Lazy<StandInServer.Server>(() =>
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return new StandInServer.Server(port);
+    });
+    /// <summary>The stand-in server, started once for all tests: pass it as GAME_SERVER.</summary>
+    public static Dictionary<string, string> Server(params (string, string)[] more)
+    {
+        var env = new Dictionary<string, string> { ["GAME_SERVER"] = server.Value.Url };
+        foreach (var (k, v) in more) env[k] = v;
+        return env;
+    }
+
     public static string NewDataDir()
     {
         string dir = Path.Combine(Path.GetTempPath(), "garden-test-" + Guid.NewGuid().ToString("N"));

@@ -1,0 +1,75 @@
+using Xunit;
+
+public class ServerTests
+{
+    [Fact]
+    public void LoadingFetchesNewerFilesEncryptedAndTheTablesLoadFromThem()
+    {
+        string dir = Player.Save(d => d.ZukanShowCnt["z001"] = 1);
+        string output = Player.Run(dir, "wait 12; press ZukanButton; show Zukan", env: Player.Server());
+        Assert.Contains("NameText \"こけまるの親分\"", output);
+        string table = Path.Combine(dir, "UPDATE", "04_ZukanData");
+        Assert.True(File.Exists(table) && File.Exists(Path.Combine(dir, "UPDATE", "zk_koke")) && File.Exists(Path.Combine(dir, "UPDATE", "se_koke")));
+        Assert.DoesNotContain("こけまる", System.Text.Encoding.UTF8.GetString(File.ReadAllBytes(table)));
+        byte[] first = File.ReadAllBytes(table);
+        Player.Run(dir, "wait 12", env: Player.Server());
+        Assert.Equal(first, File.ReadAllBytes(table));
+    }
+
+    [Fact]
+    public void WithTheServerDownTheBundledTablesStay()
+    {
+        string dir = Player.Save(d => d.ZukanShowCnt["z001"] = 1);
+        string output = Player.Run(dir, "wait 12; press ZukanButton; show Zukan");
+        Assert.Contains("NameText \"こけまる\"", output);
+        Assert.False(Directory.Exists(Path.Combine(dir, "UPDATE")));
+    }
+
+    [Fact]
+    public void ServerTimeSyncAddsTheStaminaEarnedOffline()
+    {
+        string dir = Player.Save(d => { d.SP = 0; d.datetime = DateTime.Now.AddHours(-2).AddMinutes(-5); });
+        Player.Run(dir, "wait 12", env: Player.Server());
+        GameData saved = Player.Load(dir);
+        Assert.InRange(saved.SP, 2f, 2.2f);
+        Assert.InRange(saved.datetime, DateTime.Now.AddMinutes(-2), DateTime.Now.AddMinutes(1));
+    }
+
+    [Fact]
+    public void GpsOnFetchesLocationAndWeatherAndRedrawsTheSky()
+    {
+        string dir = Player.Save(d => d.GPSOn = false);
+        // Central Park has rain in the server's data: the sky comes from the bad-weather list.
+        string output = Player.Run(dir, "wait 12; press MenuButton; call Other.setGPSButton; wait 3; key escape; show NiwasakiBG",
+            env: Player.Server(("GAME_LOCATION", "35.6801,139.7601")));
+        Assert.Matches(@"Sora_Obj \[main_sora0[789]\]", Player.LastShow(output));
+    }
+
+    [Fact]
+    public void GpsOnWithLocationOffShowsTheErrorAndStaysOff()
+    {
+        string dir = Player.Save(d => d.GPSOn = false);
+        string output = Player.Run(dir, "wait 12; press MenuButton; call Other.setGPSButton; wait 3; show Other; call Other.UpdateBGMVolume_AndSave", env: Player.Server());
+        Assert.Contains("GPSErrorObj", Player.LastShow(output));
+        Assert.False(Player.Load(dir).GPSOn);
+    }
+
+    [Fact]
+    public void ContactPageOpensWhenReachableAndReportsFailureOtherwise()
+    {
+        string dir = Player.Save();
+        string up = Player.Run(dir, "wait 12; press MenuButton; call Other.PushOtoiawaseButton; wait 1", env: Player.Server());
+        Assert.Contains("[Application] open URL http://contact.example/toi", up);
+        string down = Player.Run(dir, "wait 12; press MenuButton; call Other.PushOtoiawaseButton; wait 1; show BillingScriptMain");
+        Assert.Contains("BillingErrorText \"通信に失敗しました。\"", down);
+    }
+
+    [Fact]
+    public void ResumeResyncsTheServerTimeAndRedrawsTheGarden()
+    {
+        string dir = Player.Save(d => d.SP = 0);
+        string output = Player.Run(dir, "wait 12; pause; wait 1; resume; wait 2", "--debug", Player.Server());
+        string afterResume = output.Substring(output.IndexOf("> resume"));
+        Assert.Contains("get_date : success", afterResume);
+    }
+}
