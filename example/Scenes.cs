@@ -38,6 +38,7 @@ public static class Scenes
                 Root("Header", typeof(NiwasakiHeaderControll));
                 Root("VersionText", typeof(VersionTextScript));
                 Root("SaveDeleteButton", typeof(myButton_SaveDelete));
+                Root("SPHealButton", typeof(myButton_SPHeal));
                 foreach (string button in new[] { "NiwasakiButton", "ZukanButton", "AlbumButton", "TorophyButton", "MenuButton" })
                     Root(button, typeof(myButton));
             },
@@ -118,6 +119,10 @@ public static class Scenes
                 ["NiwasakiMenu.window3_Button"] = "NiwasakiMenu.window[2]",
                 ["NiwasakiMenu.window3_Button_Text"] = "NiwasakiMenu.window3_Button",
                 ["BillingScriptMain.BillingErrorText"] = "BillingScriptMain.BillingErrorDialogObj",
+                ["DebugScriptGPS.PlacesText"] = "DebugScriptGPS.GPSMenuObj",
+                ["DebugScript.Pages[0]"] = "DebugScript.DebugMenu",
+                ["DebugScript.Pages[1]"] = "DebugScript.DebugMenu",
+                ["DebugScript.Pages[2]"] = "DebugScript.DebugMenu",
                 ["NiwasakiScreenShot/Image_window[0]"] = "NiwasakiMenu.SSMenuObj",
                 ["NiwasakiScreenShot/Image_window[1]"] = "NiwasakiMenu.SSMenuObj",
                 ["NiwasakiScreenShot/Image_window[2]"] = "NiwasakiMenu.SSMenuObj",

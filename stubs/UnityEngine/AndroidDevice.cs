@@ -54,12 +54,16 @@ namespace UnityEngine
         public static int SDK_INT { get { return 23; } }
     }
 
-    /// <summary>Permissions: a permission is granted once it has been requested.</summary>
+    /// <summary>Permissions: a permission is granted once it has been requested, and the device keeps
+    /// it (in GAME_DATA_PATH/permissions.txt, one a line).</summary>
     [JavaClass("android.support.v4.content.ContextCompat")]
     public class JavaContextCompat
     {
-        internal static readonly HashSet<string> granted = new HashSet<string>();
-        public static int checkSelfPermission(JavaActivity activity, string permission) { return granted.Contains(permission) ? 0 : -1; }
+        internal static string File { get { return Path.Combine(Application.persistentDataPath, "permissions.txt"); } }
+        public static int checkSelfPermission(JavaActivity activity, string permission)
+        {
+            return System.IO.File.Exists(File) && System.IO.File.ReadAllLines(File).Contains(permission) ? 0 : -1;
+        }
     }
 
     [JavaClass("com.unity3d.player.myUnityPlayerNativeActivity")]
@@ -84,7 +88,7 @@ namespace UnityEngine
         public static bool getGCMOption() { return gcmOption; }
         public static void requestPermission(string permission)
         {
-            JavaContextCompat.granted.Add(permission);
+            System.IO.File.AppendAllLines(JavaContextCompat.File, new[] { permission });
             Console.WriteLine("[Android] permission " + permission + " granted");
         }
         public static void requestBilling() { Console.WriteLine("[Billing] not purchased"); }

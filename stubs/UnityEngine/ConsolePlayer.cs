@@ -42,6 +42,7 @@ namespace UnityEngine
                 case "wait": PlayerLoop.Run(F(a[1])); break;
                 case "call": Call(a[1], a.Length > 2 ? string.Join(" ", a.Skip(2)) : null); PlayerLoop.Step(); break;
                 case "slider": SetSlider(a[1], F(a[2])); PlayerLoop.Step(); break;
+                case "type": ((Text)Field(a[1])).text = a.Length > 2 ? string.Join(" ", a.Skip(2)) : ""; PlayerLoop.Step(); break;
                 case "press": Press(a[1], 0); break;
                 case "hold": Press(a[1], F(a[2])); break;
                 case "tap": Touches(new[] { new Vector2(Screen.width / 2f, Screen.height / 2f) }, new[] { new Vector2(Screen.width / 2f, Screen.height / 2f) }, 1); break;
@@ -81,12 +82,17 @@ namespace UnityEngine
             if (m.Invoke(mb, args) is IEnumerator e) mb.StartCoroutine(e);
         }
 
-        private static void SetSlider(string target, float value)
+        /// <summary>The object a "Type.field" of the scene's instance of Type holds.</summary>
+        private static object Field(string target)
         {
             int dot = target.LastIndexOf('.');
             MonoBehaviour mb = Instance(target.Substring(0, dot));
-            FieldInfo f = mb.GetType().GetField(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            var slider = (Slider)f.GetValue(mb);
+            return mb.GetType().GetField(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(mb);
+        }
+
+        private static void SetSlider(string target, float value)
+        {
+            var slider = (Slider)Field(target);
             slider.value = value;
             slider.onValueChanged.Invoke();
         }
