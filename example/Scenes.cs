@@ -135,10 +135,11 @@ public static class Scenes
                 ["Other.BGM"] = "Other.UpdateBGMVolume_AndSave", ["Other.SE"] = "Other.UpdateSEVolume_AndSave",
                 ["NiwasakiMenu.window3_Button"] = "NiwasakiMenu.HPHeal",
             },
-            Shown = { "NiwasakiMenu.TopObj" },
+            Shown = { "NiwasakiMenu.TopObj", "NiwasakiMain.MenuHeaderObj", "NiwasakiMain.MenuButtonObj", "NiwasakiMain.DoorText_obj" },
             Parents =
             {
                 ["NiwasakiScreenShot.Image_frame_Objs"] = "Image_window",
+                ["DebugScript.DebugText_Header"] = "DebugTextPanel",
                 ["Zukan_Detail.sakuhinText"] = "sakuhinPanel", ["Zukan_Detail.mituketaText"] = "mituketaPanel",
                 ["Zukan_Detail.yokuaeruText"] = "yokuaeruPanel", ["Zukan_Detail.kisetsuText"] = "kisetsuPanel",
             },

@@ -79,7 +79,9 @@ namespace UnityEngine
                 .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == n);
             if (m == null) throw new ArgumentException("no public " + target + " with " + n + " argument(s)");
             object[] args = n == 0 ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
-            if (m.Invoke(mb, args) is IEnumerator e) mb.StartCoroutine(e);
+            object result = m.Invoke(mb, args);
+            if (result is IEnumerator e) mb.StartCoroutine(e);
+            else if (m.ReturnType != typeof(void)) Console.WriteLine("= " + result);
         }
 
         /// <summary>The object a "Type.field" of the scene's instance of Type holds.</summary>
