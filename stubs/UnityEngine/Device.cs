@@ -17,12 +17,11 @@ namespace UnityEngine
     public class WebCamTexture : Texture
     {
         public static WebCamDevice[] devices { get { return new[] { new WebCamDevice { name = "Stand-in camera" } }; } }
-        public bool isPlaying { get; private set; }
         public int videoRotationAngle { get { return 0; } }
         public WebCamTexture(string deviceName) { name = deviceName; width = Screen.width; height = Screen.height; }
-        public void Play() { isPlaying = true; Console.WriteLine("[Camera] " + name + " playing"); }
-        public void Pause() { isPlaying = false; Console.WriteLine("[Camera] " + name + " paused"); }
-        public void Stop() { isPlaying = false; Console.WriteLine("[Camera] " + name + " stopped"); }
+        public void Play() { Console.WriteLine("[Camera] " + name + " playing"); }
+        public void Pause() { Console.WriteLine("[Camera] " + name + " paused"); }
+        public void Stop() { Console.WriteLine("[Camera] " + name + " stopped"); }
     }
 
     public class WWW

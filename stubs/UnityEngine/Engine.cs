@@ -52,7 +52,6 @@ namespace UnityEngine
             }
         }
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static bool isQuitting { get { return quitting; } }
         public static void OpenURL(string url) { Console.WriteLine("[Application] open URL " + url); }
         public static void Quit() { Console.WriteLine("[Application] quit"); quitting = true; }
     }
@@ -68,10 +67,9 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        public static bool indicatorShown { get; private set; }
         public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { }
-        public static void StartActivityIndicator() { indicatorShown = true; }
-        public static void StopActivityIndicator() { indicatorShown = false; }
+        public static void StartActivityIndicator() { }
+        public static void StopActivityIndicator() { }
     }
 
     public class Camera : Behaviour
