@@ -7,7 +7,8 @@ public class MenuTests
     {
         string dir = Player.Save();
         string output = Player.Run(dir, "wait 12; press ZukanButton; show NiwasakiMenu; press AlbumButton; show NiwasakiMenu; "
-            + "press TorophyButton; show NiwasakiMenu; press MenuButton; show NiwasakiMenu; key escape; show NiwasakiMenu; key escape; show NiwasakiMenu");
+            + "press TorophyButton; show NiwasakiMenu; press MenuButton; show NiwasakiMenu; key escape; show NiwasakiMenu; key escape; show NiwasakiMenu; "
+            + "call NiwasakiMenu.AppliEndDialog_OKButton; wait 1; show");
         string[] shows = output.Split("> show NiwasakiMenu");
         Assert.Contains("MenuZukanObj", shows[1]);
         Assert.Contains("MenuAlbumObj", shows[2]);
@@ -15,6 +16,8 @@ public class MenuTests
         Assert.Contains("MenuOtherObj", shows[4]);
         Assert.DoesNotContain("MenuObj", shows[5]);
         Assert.Contains("AppliEndDialog", shows[6]);
+        Assert.Contains("[Application] quit", shows[6]);
+        Assert.DoesNotContain("> wait 1", shows[6]);
     }
 
     [Fact]
