@@ -89,7 +89,7 @@ namespace UnityEngine
         {
             int dot = target.LastIndexOf('.');
             MonoBehaviour mb = Instance(target.Substring(0, dot));
-            return mb.GetType().GetField(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(mb);
+            return SceneManagement.SceneManager.FieldOf(mb.GetType(), target.Substring(dot + 1)).GetValue(mb);
         }
 
         private static void SetSlider(string target, float value)

@@ -113,7 +113,7 @@ namespace UnityEngine
 
         internal override void DestroyNow()
         {
-            foreach (Transform child in transform.Children().ToArray()) child.gameObject.DestroyNow();
+            foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyNow();
             if (activeInHierarchy) PlayerLoop.Deactivate(this);
             foreach (Component c in components.ToArray()) PlayerLoop.DestroyComponent(c);
             transform.SetParent(null);

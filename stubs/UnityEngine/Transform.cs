@@ -21,7 +21,6 @@ namespace UnityEngine
             parentRef = p;
             p?.children.Add(this);
         }
-        internal IEnumerable<Transform> Children() { return children; }
 
         public Quaternion rotation
         {
