@@ -25,6 +25,7 @@ public static class Scenes
             },
             ArrayLengths = { ["LoadingAnimation.LoadingDots"] = 3 },
             Shown = { "LoadingMain.LoadingObject" },
+            Hidden = { "LoadingMain.text1", "LoadingMain.text2" },
             Texts = { ["LoadingMain.text1"] = "とびらのむこうに", ["LoadingMain.text2"] = "だれかがいる" },
             // The Loading scene has no garden: the SP controller's link to it stays empty.
             Empty = { "SPControll.NiwasakiMain" },
@@ -46,7 +47,7 @@ public static class Scenes
             {
                 ["Album.Pages"] = 3, ["AlbumPage.AlbumContents"] = 4, ["Album.NumSprite"] = 10,
                 ["NiwasakiAnimation.Objs"] = 3, ["NiwasakiAnimation.TipsText"] = 3,
-                ["NiwasakiMain.DoorSprites"] = 6, ["NiwasakiMain.ModeButtonSprites"] = 2,
+                ["NiwasakiMain.ModeButtonSprites"] = 2,
                 ["NiwasakiMenu.window"] = 4,
                 ["NiwasakiScreenShot.NumSprite"] = 10, ["NiwasakiScreenShot.Image_frame_Objs"] = 3,
                 ["Other.Dots"] = 3, ["Other_TIPS.NumSprite"] = 11,
@@ -55,7 +56,12 @@ public static class Scenes
                 ["Zukan.TitleSprite"] = 3, ["Zukan.NumSprite"] = 10, ["Zukan_Detail.DetailTexts"] = 3,
                 ["DebugScript.Pages"] = 3,
             },
-            Own = { "AlbumContent.setAlbumDataScript", "SSMenuImage_frame.setAlbumDataScript", "AlbumSSMenu.setAlbumDataScript", "SNS.setAlbumDataScript" },
+            AssetNames = { ["NiwasakiMain.DoorSprites"] = new[] { "door_r_01", "door_r_02", "door_r_03", "door_r_04", "door_r_05", "door_r_06" } },
+            Own =
+            {
+                "AlbumContent.setAlbumDataScript", "SSMenuImage_frame.setAlbumDataScript", "AlbumSSMenu.setAlbumDataScript", "SNS.setAlbumDataScript",
+                "Zukan.PagesParentScrollRect", "Zukan.DetailsParentScrollRect", "Album.PagesParentScrollRect",
+            },
             Links =
             {
                 ["NiwasakiMain.AppliEndDialog"] = "NiwasakiMenu.AppliEndDialog",
@@ -67,6 +73,10 @@ public static class Scenes
                 ["MenuScroll.MenuAlbumObj"] = "NiwasakiMenu.MenuAlbumObj",
                 ["AlbumSSMenu.SaveSSDialog"] = "NiwasakiMenu.SaveSSDialog",
                 ["CaptureScreenshot.SaveSSDialog"] = "NiwasakiMenu.SaveSSDialog",
+                ["NiwasakiScreenShot.SSMenuObj"] = "NiwasakiMenu.SSMenuObj",
+                ["NiwasakiScreenShot.AlbumSSMenuObj"] = "AlbumSSMenu.AlbumSSMenuObj",
+                ["NiwasakiAnimation.DoorRight"] = "NiwasakiMain.Door_R_Image",
+                ["NiwasakiAnimation.DoorLeft"] = "NiwasakiMain.Door_L_Image",
                 // The screenshot reads the garden's own images.
                 ["NiwasakiScreenShot.Door_R"] = "NiwasakiMain.Door_R_Image",
                 ["NiwasakiScreenShot.SoraBG"] = "NiwasakiBG.Sora_Obj",
@@ -102,7 +112,8 @@ public static class Scenes
                 ["Torophy.TorophyContents[2]"] = "NiwasakiMenu.MenuTorophyObj",
                 ["Torophy.TorophyContents[3]"] = "NiwasakiMenu.MenuTorophyObj",
                 ["Torophy.TorophyContents[4]"] = "NiwasakiMenu.MenuTorophyObj",
-                ["Other"] = "NiwasakiMenu.MenuOtherObj",
+                // The settings script reads the settings and fetches GPS at start; only its contents sit in the page.
+                ["Other/*"] = "NiwasakiMenu.MenuOtherObj",
                 ["BillingScriptMain"] = "NiwasakiMenu.MenuOtherObj",
                 ["NiwasakiMenu.MenuZukanObj"] = "NiwasakiMenu.MenuObj",
                 ["NiwasakiMenu.MenuAlbumObj"] = "NiwasakiMenu.MenuObj",
@@ -129,13 +140,53 @@ public static class Scenes
                 ["NiwasakiMain.tutorialObj_RT"] = "NiwasakiMain.tutorialObj",
                 ["NiwasakiMain.tutorialImage"] = "NiwasakiMain.tutorialObj_RT",
                 ["NiwasakiMain.tutorial_Text"] = "NiwasakiMain.tutorialObj_RT",
+                ["Zukan.Pages"] = "Zukan.ListObj", ["Zukan.PagesParentScrollRect"] = "Zukan.ListObj",
+                ["Zukan.ZukanDetailScripts"] = "Zukan.DetailObj", ["Zukan.DetailsParentScrollRect"] = "Zukan.DetailObj",
+                ["Torophy.PopupTitle"] = "Torophy.PopupObject", ["Torophy.PopupImage"] = "Torophy.PopupObject",
+                ["Other_TIPS.TipsTitle"] = "Other_TIPS.TIPS_Obj", ["Other_TIPS.TipsText"] = "Other_TIPS.TIPS_Obj",
+                ["Other_TIPS.ArrowsObj"] = "Other_TIPS.TIPS_Obj", ["Other_TIPS.pageObj"] = "Other_TIPS.TIPS_Obj",
+                ["Other_TIPS.SlashObj"] = "Other_TIPS.pageObj",
+                ["Other_TIPS.PageNumImage1"] = "Other_TIPS.TIPS_Obj", ["Other_TIPS.PageNumImage10"] = "Other_TIPS.TIPS_Obj",
+                ["Other_TIPS.PageNumImage100"] = "Other_TIPS.TIPS_Obj", ["Other_TIPS.MaxPageNumImage1"] = "Other_TIPS.TIPS_Obj",
+                ["Other_TIPS.MaxPageNumImage10"] = "Other_TIPS.TIPS_Obj", ["Other_TIPS.MaxPageNumImage100"] = "Other_TIPS.TIPS_Obj",
+                ["NiwasakiMenu.SSOKButton"] = "NiwasakiMenu.SSMenuObj", ["NiwasakiMenu.SSDeleteButton"] = "NiwasakiMenu.SSMenuObj",
+                ["NiwasakiMenu.SSCloseButton"] = "NiwasakiMenu.SSMenuObj", ["NiwasakiMenu.SSSaveButton"] = "NiwasakiMenu.SSMenuObj",
+                ["NiwasakiMenu.SaveSSDialogText"] = "NiwasakiMenu.SaveSSDialog",
+                ["DebugScript.pageText"] = "DebugScript.DebugMenu", ["DebugScript.SEButtonText"] = "DebugScript.DebugMenu",
+                ["DebugScript.BGMButtonText"] = "DebugScript.DebugMenu", ["DebugScript.DebugButtonText"] = "DebugScript.DebugMenu",
+                ["DebugScript.SetDateButtonText"] = "DebugScript.DebugMenu", ["DebugScript.SetTimeButtonText"] = "DebugScript.DebugMenu",
+                ["DebugScript.PlayEventButtonText"] = "DebugScript.DebugMenu", ["DebugScript.SetWeatherButtonText"] = "DebugScript.DebugMenu",
+                ["DebugScript.SetPlaceButtonText"] = "DebugScript.DebugMenu", ["DebugScript.animationspeedText"] = "DebugScript.DebugMenu",
+                ["DebugScript.DemoModeButtonText"] = "DebugScript.DebugMenu", ["DebugScript.CenterLineText"] = "DebugScript.DebugMenu",
+                ["DebugScript.DoorCntPlus_Text"] = "DebugScript.DebugMenu", ["DebugScript.SPInfButtonText"] = "DebugScript.DebugMenu",
+                ["DebugScript.DateImputField"] = "DebugScript.DebugMenu", ["DebugScript.TimeImputField"] = "DebugScript.DebugMenu",
+                ["DebugScript.EventIdInputField"] = "DebugScript.DebugMenu", ["DebugScript.WeatherImputField"] = "DebugScript.DebugMenu",
+                ["DebugScript.PlaceImputField"] = "DebugScript.DebugMenu",
+                ["DebugScript.Date_year"] = "DebugScript.DateImputField", ["DebugScript.Date_month"] = "DebugScript.DateImputField",
+                ["DebugScript.Date_day"] = "DebugScript.DateImputField", ["DebugScript.Time_h"] = "DebugScript.TimeImputField",
+                ["DebugScript.Time_m"] = "DebugScript.TimeImputField", ["DebugScript.EventId"] = "DebugScript.EventIdInputField",
+                ["DebugScript.WeatherText"] = "DebugScript.WeatherImputField", ["DebugScript.PlaceText"] = "DebugScript.PlaceImputField",
+                ["AlbumSSMenu.SS_dateText"] = "AlbumSSMenu.AlbumSSMenuObj", ["AlbumSSMenu.SSframeObj"] = "AlbumSSMenu.AlbumSSMenuObj",
+                ["AlbumSSMenu.DeleteDialog"] = "AlbumSSMenu.AlbumSSMenuObj", ["AlbumSSMenu.setAlbumDataScript"] = "AlbumSSMenu.SSframeObj",
+                ["SNS.setAlbumDataScript"] = "SNS.SSCanvas",
+                // The live camera is the camera-mode background.
+                ["WebCameraController"] = "NiwasakiBG.BG_Real_Obj",
             },
             Listeners =
             {
                 ["Other.BGM"] = "Other.UpdateBGMVolume_AndSave", ["Other.SE"] = "Other.UpdateSEVolume_AndSave",
                 ["NiwasakiMenu.window3_Button"] = "NiwasakiMenu.HPHeal",
+                ["Zukan_ListContent"] = "Zukan_ListContent.push_thisListContent",
             },
-            Shown = { "NiwasakiMenu.TopObj", "NiwasakiMain.MenuHeaderObj", "NiwasakiMain.MenuButtonObj", "NiwasakiMain.DoorText_obj" },
+            // Each cell is its own button.
+            Buttons = { ["Zukan_ListContent"] = "myButton_Zukan", ["AlbumContent"] = "myButton_Album", ["Zukan_Detail.VoiceButtonObj"] = "myButton_ZukanDetail" },
+            Values = { ["myButton_ZukanDetail.type"] = "voiceButton" },
+            Shown =
+            {
+                "NiwasakiMenu.TopObj", "NiwasakiMain.MenuHeaderObj", "NiwasakiMain.MenuButtonObj", "NiwasakiMain.DoorText_obj", "AlbumSSMenu.SSframeObj",
+                // Re-skinned by the code (a blank sprite when empty), never shown or hidden.
+                "NiwasakiObject.Obj_Engawa", "NiwasakiObject.Obj_Sora", "NiwasakiObject.Obj_Silhouette", "NiwasakiTokusyu.SoraObj", "NiwasakiTokusyu.NiwaObj",
+            },
             Parents =
             {
                 ["NiwasakiScreenShot.Image_frame_Objs"] = "Image_window",

@@ -9,7 +9,9 @@ public class DebugTests
     {
         string dir = Player.Save();
         Assert.Contains("DebugMenu", Player.LastShow(Player.Run(dir, OpenPanel + "show DebugScript", "--debug")));
-        Assert.DoesNotContain("DebugMenu", Player.LastShow(Player.Run(dir, OpenPanel + "show DebugScript")));
+        string plain = Player.LastShow(Player.Run(dir, OpenPanel + "show"));
+        Assert.DoesNotContain("DebugMenu", plain);
+        Assert.DoesNotContain("DebugButtonText", plain);
     }
 
     [Fact]
@@ -23,6 +25,14 @@ public class DebugTests
         Assert.Matches(@"BG_Obj \[(main_bg_natsu|main_bg01)\]", screen);
         Assert.Matches(@"Sora_Obj \[main_sora0[89]\]", screen);
         Assert.Contains("Objs[0] [ch_zuku01]", screen);
+    }
+
+    [Fact]
+    public void EventWithAnObjectShowsItOnTheVeranda()
+    {
+        string dir = Player.Save();
+        string output = Player.Run(dir, OpenPanel + "call DebugScript.PlayEventButtonPush; type DebugScript.EventId ev007; call DebugScript.CloseDebugMenu; wait 1; show NiwasakiObject", "--debug");
+        Assert.Contains("Obj_Engawa [obj_furin]", Player.LastShow(output));
     }
 
     [Fact]

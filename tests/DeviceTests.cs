@@ -9,9 +9,18 @@ public class DeviceTests
     {
         string dir = Player.Save();
         string output = Player.Run(dir, "wait 12; call NiwasakiMain.changeNiwasakiMode; show NiwasakiBG; call NiwasakiMain.changeNiwasakiMode; show NiwasakiBG; "
-            + "swipe 100 600 600 600; wait 1; call NiwasakiScreenShot.push_CameraButton; wait 12; call NiwasakiScreenShot.SaveButton; wait 1");
+            + "swipe 100 600 600 600; wait 1; call NiwasakiScreenShot.push_CameraButton; wait 12; call NiwasakiScreenShot.SaveButton; wait 1; show NiwasakiMenu; "
+            + "call NiwasakiScreenShot.pushCloseButton; call NiwasakiMain.changeNiwasakiMode; show NiwasakiMenu");
         string[] shows = output.Split("> show NiwasakiBG");
         Assert.Contains("[Android] permission android.permission.CAMERA granted", shows[0]);
+        Assert.DoesNotContain("[Camera]", shows[0]);
+        Assert.Contains("[Camera] Stand-in camera playing", shows[1]);
+        string[] menus = output.Split("> show NiwasakiMenu");
+        Assert.Contains("SaveSSDialogText \"本体に写真を保存しました", menus[1]);
+        Assert.Contains("SavedSS_Obj", menus[1]);
+        Assert.DoesNotContain("SSMenuObj", menus[2]);
+        Assert.DoesNotContain("CloseDialog", menus[2]);
+        Assert.Contains("[Camera] Stand-in camera stopped", menus[1]);
         Assert.DoesNotContain("BG_Real_Obj", shows[1]);
         Assert.Contains("BG_Real_Obj", shows[2]);
         Assert.Contains("[Camera] Stand-in camera paused", output);
@@ -27,8 +36,9 @@ public class DeviceTests
         string dir = Player.Save();
         Player.FillAlbum(dir, 1);
         string open = "wait 12; press AlbumButton; call AlbumContent.pushThis; ";
-        string missing = Player.Run(dir, open + "call AlbumSSMenu.TwitterButton; wait 1; show NotFoundObjScript; call AlbumSSMenu.SavePNGButton; wait 1");
+        string missing = Player.Run(dir, open + "call AlbumSSMenu.TwitterButton; wait 1; show NotFoundObjScript; call AlbumSSMenu.SavePNGButton; wait 1; show SaveSSDialog");
         Assert.Contains("NotFoundText \"Twitterアプリが", missing);
+        Assert.Contains("SaveSSDialogText \"本体に写真を保存しました", Player.LastShow(missing));
         Assert.DoesNotContain("startActivity", missing);
         Assert.Single(Directory.GetFiles(Path.Combine(dir, "Pictures"), "ScreenShot*.png"));
         string shared = Player.Run(dir, open + "call AlbumSSMenu.FaceBookButton; wait 1", env: new() { ["GAME_INSTALLED_APPS"] = "com.facebook.katana" });
@@ -71,10 +81,11 @@ public class DeviceTests
     public void TipsViewerPagesThroughTheSeenTips()
     {
         string dir = Player.Save(d => { d.IsgetTips["ht001"] = true; d.IsgetTips["ht002"] = true; });
-        string output = Player.Run(dir, "wait 12; press MenuButton; call Other_TIPS.open_TIPS; show Other_TIPS; call Other_TIPS.PageUp; show Other_TIPS");
+        string output = Player.Run(dir, "wait 12; press MenuButton; call Other_TIPS.open_TIPS; show Other_TIPS; call Other_TIPS.PageUp; show Other_TIPS; call Other_TIPS.close_TIPS_Button; show Other_TIPS");
         string[] shows = output.Split("> show Other_TIPS");
         Assert.Contains("MaxPageNumImage1 [NumSprite[2]]", shows[1]);
         Assert.NotEqual(shows[1].Split("TipsText")[1].Split('\n')[0], shows[2].Split("TipsText")[1].Split('\n')[0]);
+        Assert.DoesNotContain("Tips", shows[3]);
     }
 
     [Fact]

@@ -63,13 +63,16 @@ public class GardenTests
         string dir = Player.Save();
         string output = Player.Run(dir, "wait 12; swipe 100 600 600 600; wait 1; call NiwasakiScreenShot.push_CameraButton; wait 0.5; "
             + "call NiwasakiScreenShot.push_CameraButton; wait 0.5; call NiwasakiScreenShot.push_CameraButton; wait 0.5; "
-            + "call NiwasakiScreenShot.push_CameraButton; wait 12; show NiwasakiMenu; call NiwasakiScreenShot.SaveSSData");
-        string menu = Player.LastShow(output);
-        Assert.Contains("Image_window[2]", menu);
-        Assert.Contains("CharacterA [ch_", menu);
+            + "call NiwasakiScreenShot.push_CameraButton; wait 12; show NiwasakiMenu; call NiwasakiMenu.CloseSSMenu; call NiwasakiScreenShot.SaveSSData; show NiwasakiMenu");
+        string[] shows = output.Split("> show NiwasakiMenu");
+        Assert.Contains("Image_window[2]", shows[1]);
+        Assert.Contains("CharacterA [ch_", shows[1]);
+        Assert.Contains("SSOKButton", shows[1]);
+        Assert.DoesNotContain("SSOKButton", shows[2]);
         List<AlbumData> album = Player.Album(dir);
         Assert.Equal(3, album.Count);
         Assert.All(album, a => Assert.StartsWith("ScreenShot", a.AlbumName));
+        Assert.All(album, a => Assert.True(a.DoorPos > 0));
     }
 
     [Fact]

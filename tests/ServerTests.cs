@@ -46,10 +46,18 @@ public class ServerTests
     }
 
     [Fact]
+    public void GpsOnFetchesTheWeatherAtLaunch()
+    {
+        string dir = Player.Save(d => d.GPSOn = true);
+        string output = Player.Run(dir, "wait 12; show NiwasakiBG", env: Player.Server(("GAME_LOCATION", "35.6801,139.7601")));
+        Assert.Matches(@"Sora_Obj \[main_sora0[789]\]", Player.LastShow(output));
+    }
+
+    [Fact]
     public void GpsOnWithLocationOffShowsTheErrorAndStaysOff()
     {
         string dir = Player.Save(d => d.GPSOn = false);
-        string output = Player.Run(dir, "wait 12; press MenuButton; call Other.setGPSButton; wait 3; show Other; call Other.UpdateBGMVolume_AndSave", env: Player.Server());
+        string output = Player.Run(dir, "wait 12; press MenuButton; call Other.setGPSButton; wait 3; show MenuOtherObj; call Other.UpdateBGMVolume_AndSave", env: Player.Server());
         Assert.Contains("GPSErrorObj", Player.LastShow(output));
         Assert.False(Player.Load(dir).GPSOn);
     }

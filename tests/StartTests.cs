@@ -6,11 +6,13 @@ public class StartTests
     public void StartGoesFromLogoThroughLoadingToTheGardenAndCountsTheStart()
     {
         string dir = Player.Save();
-        string output = Player.Run(dir, "wait 2; show; wait 8; show NiwasakiMain");
+        string output = Player.Run(dir, "wait 4.5; show LoadingMain; wait 6; show NiwasakiMain");
         Assert.Contains("Scene loaded: Logo", output);
         int loading = output.IndexOf("Scene loaded: Loading"), garden = output.IndexOf("Scene loaded: Niwasaki");
         Assert.True(loading > 0 && garden > loading);
-        Assert.Contains("Door_R_Image [DoorSprites[", Player.LastShow(output));
+        Assert.Contains("LoadingObject", output);
+        Assert.DoesNotContain("text1", output);
+        Assert.Matches(@"Door_R_Image \[door_r_0\d\]", Player.LastShow(output));
         Assert.Equal(1, Player.Load(dir).AppliStartCnt);
     }
 
@@ -26,10 +28,11 @@ public class StartTests
     public void FirstRunShowsBothTaglinesInTurnThenRecordsThem()
     {
         string dir = Player.NewDataDir();
-        string output = Player.Run(dir, "wait 5; show LoadingMain; wait 6; show LoadingMain; wait 10");
-        string first = output.Substring(output.IndexOf("> show LoadingMain"), output.LastIndexOf("> show LoadingMain") - output.IndexOf("> show LoadingMain"));
-        Assert.Contains("text1 \"とびらのむこうに\"", first);
-        Assert.Contains("text2", first);
+        string output = Player.Run(dir, "wait 4.5; show LoadingMain; wait 2; show LoadingMain; wait 14");
+        string[] shows = output.Split("> show LoadingMain");
+        Assert.Contains("text1 \"とびらのむこうに\"", shows[1]);
+        Assert.DoesNotContain("text2", shows[1]);
+        Assert.Contains("text2 \"だれかがいる\"", shows[2]);
         Assert.Contains("Scene loaded: Niwasaki", output);
         Assert.True(Player.Load(dir).ChatchCopy_showed);
     }

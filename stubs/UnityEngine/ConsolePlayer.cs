@@ -99,11 +99,18 @@ namespace UnityEngine
             slider.onValueChanged.Invoke();
         }
 
+        /// <summary>The active object of that name, or of that path of names ("Pages[1]/ZukanContents[0]").</summary>
         private static GameObject Named(string name)
         {
-            GameObject go = PlayerLoop.allObjects.LastOrDefault(g => !g.destroyed && g.activeInHierarchy && g.name == name);
+            string[] path = name.Split('/');
+            GameObject go = PlayerLoop.allObjects.LastOrDefault(g => !g.destroyed && g.activeInHierarchy && IsAt(g.transform, path, path.Length - 1));
             if (go == null) throw new ArgumentException("no active object named " + name);
             return go;
+        }
+
+        private static bool IsAt(Transform t, string[] path, int i)
+        {
+            return t != null && t.gameObject.name == path[i] && (i == 0 || IsAt(t.parent, path, i - 1));
         }
 
         private static void Handlers<T>(GameObject go, Action<T> send)
@@ -135,9 +142,11 @@ namespace UnityEngine
             PlayerLoop.Run(0.1f);
         }
 
-        /// <summary>Touches moving from their start to their end points over the given frames.</summary>
+        /// <summary>Touches moving from their start to their end points over the given frames. One finger
+        /// drags the active scroll rect, as the event system sends it the touch.</summary>
         private static void Touches(Vector2[] from, Vector2[] to, int frames)
         {
+            ScrollRect scroll = from.Length == 1 ? PlayerLoop.behaviours.OfType<ScrollRect>().LastOrDefault(s => !s.destroyed && s.gameObject.activeInHierarchy) : null;
             for (int f = 0; f <= frames; f++)
             {
                 float t = frames == 0 ? 1 : (float)f / frames;
@@ -149,7 +158,10 @@ namespace UnityEngine
                         position = from[i] + (to[i] - from[i]) * t,
                         phase = f == 0 ? TouchPhase.Began : f == frames ? TouchPhase.Ended : TouchPhase.Moved
                     };
-                Input.Feed(touches);
+                Action events = null;
+                if (scroll != null && f == 0) events = () => Handlers<IPointerEnterHandler>(scroll.gameObject, h => h.OnPointerEnter(new PointerEventData { position = from[0] }));
+                else if (scroll != null) events = () => scroll.Drag((to[0].x - from[0].x) / frames);
+                Input.Feed(touches, KeyCode.None, events);
             }
             while (Input.pending) PlayerLoop.Step();
             PlayerLoop.Run(0.1f);
@@ -179,6 +191,7 @@ namespace UnityEngine
             var line = new StringBuilder();
             foreach (Component c in go.components)
             {
+                if (c is Graphic g && g.color.a <= 0) continue;
                 if (c is Text t && t.text.Length > 0) line.Append(" \"" + t.text.Replace("\n", "\\n") + "\"");
                 if (c is Image i && i.sprite != null && i.sprite.name != "blank") line.Append(" [" + i.sprite.name + "]");
                 if (c is RawImage r && r.texture != null) line.Append(" [" + (r.texture.name.Length > 0 ? r.texture.name : r.texture.width + "x" + r.texture.height) + "]");
@@ -186,7 +199,7 @@ namespace UnityEngine
             var children = new StringBuilder();
             foreach (Transform child in go.transform.children)
                 if (child.gameObject.activeSelf) Describe(child.gameObject, depth + 1, children);
-            if (line.Length == 0 && children.Length == 0 && !go.panel) return false;
+            if (line.Length == 0 && children.Length == 0 && (!go.panel || go.components.OfType<Image>().Any())) return false;
             sb.Append(new string(' ', depth * 2)).Append(go.name).Append(line).Append('\n').Append(children);
             return true;
         }

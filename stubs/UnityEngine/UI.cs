@@ -87,6 +87,13 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour
     {
         public float horizontalNormalizedPosition;
+
+        /// <summary>The content follows a finger's horizontal move; the scenes' contents are three pages of the
+        /// screen's width, so a drag across the screen moves one page.</summary>
+        internal void Drag(float dx)
+        {
+            horizontalNormalizedPosition = Mathf.Clamp(horizontalNormalizedPosition - dx / (2f * Screen.width), 0, 1);
+        }
     }
 }
 
