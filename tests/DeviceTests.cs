@@ -68,6 +68,16 @@ public class DeviceTests
     }
 
     [Fact]
+    public void NotificationsOffStaysOffAtTheNextStart()
+    {
+        string dir = Player.Save(d => d.NotificationOn = true);
+        Player.Run(dir, "wait 12; press MenuButton; call Other.NotificationButtonOff");
+        Player.Save(d => d.datetime_LastNotification = default, dir);
+        Assert.DoesNotContain("[Notification] scheduled", Player.Run(dir, "wait 12"));
+        Assert.False(Player.Load(dir).NotificationOn);
+    }
+
+    [Fact]
     public void HelpPageOpensInTheWebViewAndBackClosesIt()
     {
         string dir = Player.Save();

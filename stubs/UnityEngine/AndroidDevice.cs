@@ -71,7 +71,13 @@ namespace UnityEngine
     {
         /// <summary>The reminders scheduled, as the device's alarm manager keeps them.</summary>
         public static readonly List<DateTime> scheduled = new List<DateTime>();
-        private static bool gcmOption = true;
+        /// <summary>The notification option, which the device keeps (GAME_DATA_PATH/notification.txt); on until switched off.</summary>
+        private static bool gcmOption
+        {
+            get { return !File.Exists(OptionFile) || File.ReadAllText(OptionFile) != "off"; }
+            set { File.WriteAllText(OptionFile, value ? "on" : "off"); }
+        }
+        private static string OptionFile { get { return Path.Combine(Application.persistentDataPath, "notification.txt"); } }
 
         private static void Schedule(string ms)
         {
