@@ -5,9 +5,10 @@ public class ServerTests
     [Fact]
     public void LoadingFetchesNewerFilesEncryptedAndTheTablesLoadFromThem()
     {
-        string dir = Player.Save(d => d.ZukanShowCnt["z001"] = 1);
+        string dir = Player.Save(d => { d.ZukanShowCnt["z001"] = 1; d.ZukanShowCnt["z002"] = 1; });
         string output = Player.Run(dir, "wait 12; press ZukanButton; show Zukan", env: Player.Server());
         Assert.Contains("NameText \"こけまるの親分\"", output);
+        Assert.Contains("NameText \"いしころん\"", output);
         string table = Path.Combine(dir, "UPDATE", "04_ZukanData");
         Assert.True(File.Exists(table) && File.Exists(Path.Combine(dir, "UPDATE", "zk_koke")) && File.Exists(Path.Combine(dir, "UPDATE", "se_koke")));
         Assert.DoesNotContain("こけまる", System.Text.Encoding.UTF8.GetString(File.ReadAllBytes(table)));
