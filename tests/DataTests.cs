@@ -30,7 +30,7 @@ public class DataTests
         Assert.All(Data.get_Weather_caseNodata(), Assert.NotNull);
         Assert.NotNull(Data.getTipsData_byId("ht001"));
         Assert.Equal(2, Data.getNewsData_All().Length);
-        Assert.Single(Data.getOpenListTokusyuData_All());
+        Assert.Equal(2, Data.getOpenListTokusyuData_All().Length);
     }
 
     [Fact]

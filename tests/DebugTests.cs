@@ -36,6 +36,16 @@ public class DebugTests
     }
 
     [Fact]
+    public void PlaceOverrideDrawsThatPlacesSpecialEventAndObject()
+    {
+        string dir = Player.Save();
+        string output = Player.Run(dir, OpenPanel + "call DebugScript.SetPlaceButtonPush; type DebugScript.PlaceText 2; call DebugScript.CloseDebugMenu; wait 1; "
+            + "show NiwasakiTokusyu; show NiwasakiAnimation", "--debug");
+        Assert.Contains("NiwaObj [obj_kingyo]", output);
+        Assert.Contains("Objs[0] [ch_pyon01]", output);
+    }
+
+    [Fact]
     public void DemoModePlaysTheDemoEventsInTurn()
     {
         string dir = Player.Save();

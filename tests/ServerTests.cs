@@ -55,6 +55,16 @@ public class ServerTests
     }
 
     [Fact]
+    public void GpsLocationAtAPlaceDrawsItsSpecialEventAndObject()
+    {
+        string dir = Player.Save(d => d.GPSOn = true);
+        // Harbor Aquarium is the place of the special row keyed to an aquarium.
+        string output = Player.Run(dir, "wait 12; show NiwasakiTokusyu; show NiwasakiAnimation", env: Player.Server(("GAME_LOCATION", "35.6301,139.7801")));
+        Assert.Contains("NiwaObj [obj_kingyo]", output);
+        Assert.Contains("Objs[0] [ch_pyon01]", output);
+    }
+
+    [Fact]
     public void GpsOnWithLocationOffShowsTheErrorAndStaysOff()
     {
         string dir = Player.Save(d => d.GPSOn = false);
