@@ -744,7 +744,7 @@ public class NiwasakiMain : MonoBehaviour {
 		this.NiwasakiScreenShot.set_allowSS (false);
 		yield return new WaitForSeconds (1f);
 
-		openReward = false;
+		openReward = false; openStamp = false;
 
 		//UI
 		MenuHeaderObj.SetActive(true);

@@ -48,9 +48,12 @@ public class BuildTypeTests
         string dir = Player.Save();
         File.WriteAllLines(Path.Combine(dir, "permissions.txt"), new[] { "android.permission.WRITE_EXTERNAL_STORAGE" });
         string output = Player.Run(dir, "wait 12; call NiwasakiNews.CloseNewsDialog; hold SPHealButton 1.5; call DebugScript.PlayEventButtonPush; type DebugScript.EventId ev005; "
-            + "call DebugScript.CloseDebugMenu; wait 1; swipe 100 600 600 600; wait 12; show StampDLControll; call NiwasakiMain.YesButton_StampDLDialog; wait 1",
+            + "call DebugScript.CloseDebugMenu; wait 1; swipe 100 600 600 600; wait 12; show StampDLControll; call NiwasakiMain.YesButton_StampDLDialog; wait 1; "
+            + "hold SPHealButton 1.5; type DebugScript.EventId ev003; call DebugScript.CloseDebugMenu; wait 1; swipe 100 600 600 600; wait 12; show StampDLControll",
             "--apk sugotoku --debug", Player.Server());
-        Assert.Contains("StampDLDialog", Player.LastShow(output));
+        string[] shows = output.Split("> show StampDLControll");
+        Assert.Contains("StampDLDialog", shows[1]);
+        Assert.DoesNotContain("StampDLDialog", shows[2]);
         string stamp = Path.Combine(dir, "Pictures", "320zan01.png");
         Assert.True(File.Exists(stamp));
         Assert.Contains("[MediaScanner] added " + stamp, output);
