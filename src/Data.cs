@@ -774,7 +774,7 @@ public class Data {
             tmpData.LV = myParseInt(data[2]);
 
             List<string[]> eventIDs_tmp = new List<string[]>();
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < 5 && 4 + i * 2 < data.Length; i++)
             {
                 if (!data[3 + i * 2].Equals(string.Empty) && !data[4 + i * 2].Equals(string.Empty))
                 {
@@ -955,7 +955,7 @@ public class Data {
             }
 
             List<string[]> CB_animations_tmps = new List<string[]>();
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < 5 && 29 + i * 2 < data.Length; i++)
             {
                 if (!data[28 + i * 2].Equals(string.Empty) && !data[29 + i * 2].Equals(string.Empty))
                 {
@@ -970,7 +970,7 @@ public class Data {
                 n++;
             }
             List<string[]> CC_animations_tmps = new List<string[]>();
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < 5 && 39 + i * 2 < data.Length; i++)
             {
                 if (!data[38 + i * 2].Equals(string.Empty) && !data[39 + i * 2].Equals(string.Empty))
                 {

@@ -34,6 +34,19 @@ public class DataTests
     }
 
     [Fact]
+    public void RowsEndingBeforeTheirLastPairStillLoad()
+    {
+        string dir = Player.Save();
+        Player.Update(dir, "01_EventData", System.Text.Encoding.UTF8.GetBytes(
+            "ev900,1,4,-150,-200,1,0,0,-220,1,0.3,150,-200,1,0.6,-,-,-,c010,1,-,-,-,-,-,-,-,-,c020,1,-,-,-,-"));
+        Player.Update(dir, "02_OpenData_Base", System.Text.Encoding.UTF8.GetBytes("0:00,23:59,0,ev900,1,-,-,-,-,-,-,-"));
+        Player.Load(dir);
+        Data.LoadAllData(true);
+        Assert.Equal("c020", Data.getEventData_byid("ev900").CB_animations[0][0]);
+        Assert.Equal("ev900", Data.getOpenListData_bydatetime(new System.DateTime(2026, 5, 1, 9, 0, 0)).eventIDs[0][0]);
+    }
+
+    [Fact]
     public void SpriteWithNoFileFallsBackToBlank()
     {
         Assert.Equal("ch_koke01", Data.getSprite_bypath("ch_koke01").name);

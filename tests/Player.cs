@@ -47,11 +47,11 @@ static class Player
         using var p = Process.Start(psi);
         p.StandardInput.Write(commands.Replace("; ", "\n") + "\nquit\n");
         p.StandardInput.Close();
+        Task<string> errors = p.StandardError.ReadToEndAsync();
         string output = p.StandardOutput.ReadToEnd();
-        string errors = p.StandardError.ReadToEnd();
         Assert.True(p.WaitForExit(120000), "the player did not end");
         Assert.DoesNotContain("Exception:", output);
-        return output + errors;
+        return output + errors.Result;
     }
 
     /// <summary>A save made by the game's own Data.Save: past the first run unless told otherwise.</summary>
@@ -66,6 +66,19 @@ static class Player
         change?.Invoke(GameControll.gamedata);
         Data.Save();
         return dataDir;
+    }
+
+    /// <summary>A table or file as the updater stores it under UPDATE/: the IV, then the cipher bytes.</summary>
+    public static void Update(string dataDir, string name, byte[] content)
+    {
+        Directory.CreateDirectory(Path.Combine(dataDir, "UPDATE"));
+        Data.EncryptAes(content, out string iv, out byte[] dst);
+        byte[] ivBytes = System.Text.Encoding.UTF8.GetBytes(iv);
+        using var writer = new BinaryWriter(File.Create(Path.Combine(dataDir, "UPDATE", name)));
+        writer.Write(ivBytes.Length);
+        writer.Write(ivBytes);
+        writer.Write(dst.Length);
+        writer.Write(dst);
     }
 
     /// <summary>The save as the game reads it back.</summary>
