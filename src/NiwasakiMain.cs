@@ -368,6 +368,9 @@ public class NiwasakiMain : MonoBehaviour {
 					return;
 				}
 			} else {
+				// Nothing left to draw: allow the last event shown again, or stop if none is listed.
+				if (this.LastEventId == string.Empty) { return; }
+				this.LastEventId = string.Empty;
 				setNiwasaki(datetime, weatherstatus);
 				return;
 			}
@@ -487,6 +490,9 @@ public class NiwasakiMain : MonoBehaviour {
 					return;
 				}
 			} else {
+				// Nothing left to draw: allow the last event shown again, or stop if none is listed.
+				if (this.LastEventId == string.Empty) { return; }
+				this.LastEventId = string.Empty;
 				setNiwasaki(datetime, weatherstatus);
 				return;
 			}
@@ -580,7 +586,7 @@ public class NiwasakiMain : MonoBehaviour {
 				}
 			}
 			// A zero sum, for example two entries where one is the last event and the other has
-			// weight 0, returns empty and makes the caller draw again.
+			// weight 0, returns empty and makes the caller draw again with the last event allowed.
 			if (sumCount > 0) {
 				int rand = Random.Range(0,sumCount);
 				for (int i = 0; i < openlistdata.eventIDs.Length; i++) {

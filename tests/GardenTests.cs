@@ -30,6 +30,15 @@ public class GardenTests
     }
 
     [Fact]
+    public void WhenOnlyTheLastEventIsLeftItIsDrawnAgain()
+    {
+        string dir = Player.Save();
+        Player.Update(dir, "02_OpenData_Base", System.Text.Encoding.UTF8.GetBytes("0:00,23:59,0,ev003,1,ev002,0,-,-,-,-,-,-"));
+        Player.Run(dir, "wait 12; swipe 100 600 600 600; wait 12; swipe 100 600 600 600; wait 12");
+        Assert.Equal(2, Player.Load(dir).OpenDoorCnt);
+    }
+
+    [Fact]
     public void ShortVerticalMovesDoNotOpenTheDoors()
     {
         string dir = Player.Save();
