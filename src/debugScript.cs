@@ -275,7 +275,7 @@ public class DebugScript : MonoBehaviour {
 			int minute = Data.myParseInt(DemoData[DemoNum][3]);
 
 			string Weatherstr = DemoData[DemoNum][4];
-			NiwasakiMain.setNiwasaki(new System.DateTime(nowDateTime.Year,month,nowDateTime.Day, hour, minute, nowDateTime.Second), getWeather_byInput(Weatherstr));
+			NiwasakiMain.setNiwasaki(new System.DateTime(nowDateTime.Year,month,Mathf.Min(nowDateTime.Day, DateTime.DaysInMonth(nowDateTime.Year, month)), hour, minute, nowDateTime.Second), getWeather_byInput(Weatherstr));
 
 			string eventIdtxt = DemoData[DemoNum][0];
 			// Accepts "ev" followed by exactly three digits as is. Three bare digits get the "ev"
@@ -314,7 +314,7 @@ public class DebugScript : MonoBehaviour {
 				}
 
 				tmp = Data.myParseInt(Date_month.text);
-				if(tmp!=0){
+				if(tmp>0 && tmp<=12){
 					month = tmp;
 				}
 
@@ -323,14 +323,16 @@ public class DebugScript : MonoBehaviour {
 					day = tmp;
 				}
 			}
+			// A day past the month's end becomes its last day.
+			day = Mathf.Min(day, DateTime.DaysInMonth(year, month));
 
 			if(SetTime_ON){
 				if(Time_h.text.Equals(string.Empty)==false){
 					txt = Time_h.text;
-					// Only all-digit input is accepted, so a blank or malformed entry keeps the
-					// current hour.
+					// Only all-digit input below 24 is accepted, so a blank, malformed or
+					// out-of-range entry keeps the current hour.
 					MatchCollection mc = Regex.Matches (txt, @"^\d+$");
-					if (mc.Count > 0) {
+					if (mc.Count > 0 && Data.myParseInt(txt) < 24) {
 						tmp = Data.myParseInt(txt);
 						hour = tmp;
 					}
@@ -339,7 +341,7 @@ public class DebugScript : MonoBehaviour {
 				if(Time_m.text.Equals(string.Empty)==false){
 					txt = Time_m.text;
 					MatchCollection mc = Regex.Matches (txt, @"^\d+$");
-					if (mc.Count > 0) {
+					if (mc.Count > 0 && Data.myParseInt(txt) < 60) {
 						tmp = Data.myParseInt(txt);
 						minute = tmp;
 					}
