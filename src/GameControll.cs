@@ -199,8 +199,9 @@ public class GameControll : MonoBehaviour
     {
         float tmp_time = (SP_MAX - gamedata.SP) * Get_SP_base();
         // Remainder of a whole-point refill; with SP 1.5 it is 5400 % 3600 = 1800. When SP is a
-        // whole number the remainder is 0.
+        // whole number below the maximum the remainder is 0, and a whole point is still to come.
         tmp_time = tmp_time % Get_SP_base();
+        if (tmp_time == 0 && gamedata.SP < SP_MAX) { tmp_time = Get_SP_base(); }
         return tmp_time;
     }
 

@@ -57,6 +57,15 @@ public class GardenTests
     }
 
     [Fact]
+    public void AtAWholeSPBelowTheMaximumTheNextPointIsAFullRefillAway()
+    {
+        Player.Load(Player.Save(d => d.SP = 2));
+        Assert.Equal(GameControll.Get_SP_base(), GameControll.get_nextSP_time());
+        GameControll.gamedata.SP = GameControll.SP_MAX;
+        Assert.Equal(0f, GameControll.get_nextSP_time());
+    }
+
+    [Fact]
     public void SwipeWithoutStaminaOpensTheNoSPWindowInstead()
     {
         string dir = Player.Save(d => d.SP = 0.5f);
