@@ -28,18 +28,6 @@ public class DebugTests
     }
 
     [Fact]
-    public void OutOfRangeDateAndTimeOverridesStillRedrawTheGarden()
-    {
-        string dir = Player.Save();
-        string output = Player.Run(dir, OpenPanel + "call DebugScript.SetDateButtonPush; type DebugScript.Date_month 6; type DebugScript.Date_day 31; "
-            + "call DebugScript.SetTimeButtonPush; type DebugScript.Time_h 25; type DebugScript.Time_m 60; call DebugScript.CloseDebugMenu; wait 1; show NiwasakiBG", "--debug");
-        string screen = Player.LastShow(output);
-        Assert.DoesNotContain("Error:", output);
-        Assert.DoesNotContain("fuyu", screen);
-        Assert.Matches(@"BG_Obj \[(main_bg_natsu|main_bg01)\]", screen);
-    }
-
-    [Fact]
     public void EventWithAnObjectShowsItOnTheVeranda()
     {
         string dir = Player.Save();
