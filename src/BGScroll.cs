@@ -14,13 +14,15 @@ public class BGScroll : MonoBehaviour
     /// offset.
     /// </summary>
     private static float time = 0;
+    private static int lastFrame = -1;
 
     // Update is called once per frame
     void Update()
     {
         if (this.gameObject.activeSelf)
         {
-            time += Time.deltaTime;
+            // Advanced once a frame, however many instances are active.
+            if (lastFrame != Time.frameCount) { lastFrame = Time.frameCount; time += Time.deltaTime; }
             thisRawImage.uvRect = new Rect(Mathf.Repeat(time * speed_vec.x, 1), Mathf.Repeat(time * speed_vec.y, 1), thisRawImage.uvRect.width, thisRawImage.uvRect.height);
         }
     }

@@ -328,7 +328,7 @@ public class Data {
         string findstr = weather_str.Replace(" ", string.Empty);
         // A known weather label passes only when the weather fetch succeeded and the current
         // status is the same. A label not listed here passes, just like "0".
-        switch (weather_str)
+        switch (findstr)
         {
             case "clear_sky":
                 if (GameControll.isSuccess_GetWeather && GameControll.weatherstatus == Weather.Status.clear_sky)
@@ -1063,6 +1063,8 @@ public class Data {
             else
             {
                 AnimationData jumpAnimationData = getAnimationData_byid(jumpId);
+                // A jump to an id missing from the table ends the walk there.
+                if (jumpAnimationData == null) { break; }
                 callIdList.Add(jumpId);
                 jumpAnimationDataList.Add(jumpAnimationData);
                 jumpId = string.Empty;
@@ -2331,7 +2333,7 @@ public class Data {
             MatchCollection tmpMC = Regex.Matches(str, @"^-?\d+\.?\d*$");
             if (tmpMC.Count > 0)
             {
-                return float.Parse(str);
+                return float.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
             }
             else { return (float)0; }
         }

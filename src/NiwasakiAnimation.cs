@@ -326,7 +326,7 @@ public class NiwasakiAnimation : MonoBehaviour {
 					chImage_num[i] = 0;
 					// The first frame's duration plus this character's delay sets when it first
 					// changes image.
-					chImage_time[i] = float.Parse(animationDatas[i].Animations[0][1]) + chDelay[i];
+					chImage_time[i] = float.Parse(animationDatas[i].Animations[0][1], System.Globalization.CultureInfo.InvariantCulture) + chDelay[i];
 					chAnimationType[i] = animationDatas[i].AnimationType;
 					chDefaultPos[i] = Objs[i].transform.localPosition;
 					chDefaultScale[i] = Objs[i].transform.localScale;
@@ -387,7 +387,7 @@ public class NiwasakiAnimation : MonoBehaviour {
 									}
 									//加算内容
 									spriteName = animationDatas[i].Animations[chImage_num[i]][0];
-									chImage_time[i] += float.Parse(animationDatas[i].Animations[chImage_num[i]][1]);
+									chImage_time[i] += float.Parse(animationDatas[i].Animations[chImage_num[i]][1], System.Globalization.CultureInfo.InvariantCulture);
 									setSprite(Objs_image[i] , spriteName);
 									isImageChanged = true;
 								}else if(animationDatas[i].Animations.Length>1){
@@ -399,7 +399,7 @@ public class NiwasakiAnimation : MonoBehaviour {
 									case 1:{
 										chImage_num[i] = 0;
 										spriteName = animationDatas[i].Animations[chImage_num[i]][0];
-										chImage_time[i] += float.Parse(animationDatas[i].Animations[chImage_num[i]][1]);
+										chImage_time[i] += float.Parse(animationDatas[i].Animations[chImage_num[i]][1], System.Globalization.CultureInfo.InvariantCulture);
 										setSprite(Objs_image[i] , spriteName);
 										isImageChanged = true;
 										break;
@@ -407,7 +407,7 @@ public class NiwasakiAnimation : MonoBehaviour {
 									case 2:{
 										chImage_num[i] = animationDatas[i].Animations.Length-2;
 										spriteName = animationDatas[i].Animations[chImage_num[i]][0];
-										chImage_time[i] += float.Parse(animationDatas[i].Animations[chImage_num[i]][1]);
+										chImage_time[i] += float.Parse(animationDatas[i].Animations[chImage_num[i]][1], System.Globalization.CultureInfo.InvariantCulture);
 										setSprite(Objs_image[i] , spriteName);
 										isImageChanged = true;
 										break;
@@ -420,7 +420,7 @@ public class NiwasakiAnimation : MonoBehaviour {
 											chImage_num[i] = 1;
 										}
 										spriteName = animationDatas[i].Animations[chImage_num[i]][0];
-										chImage_time[i] += float.Parse(animationDatas[i].Animations[chImage_num[i]][1]);
+										chImage_time[i] += float.Parse(animationDatas[i].Animations[chImage_num[i]][1], System.Globalization.CultureInfo.InvariantCulture);
 										setSprite(Objs_image[i] , spriteName);
 										isImageChanged = true;
 										break;

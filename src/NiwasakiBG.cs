@@ -49,9 +49,9 @@ public class NiwasakiBG : MonoBehaviour {
 				}
 			}
 
-			// With both weights zero the second choice is used, whose names stay empty when the
-			// month has only one entry.
-			if(p+pnot>0 && (int)UnityEngine.Random.Range(0,p+pnot) < p){
+			// With both weights zero the first choice is used: the month's first entry, or the
+			// default names when the month has none.
+			if(p+pnot==0 || (int)UnityEngine.Random.Range(0,p+pnot) < p){
 				setYama_byfname(fName_yama);
 				setBG_byfname(fName_mainBG);
 			}else{

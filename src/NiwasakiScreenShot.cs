@@ -579,6 +579,8 @@ public class NiwasakiScreenShot : MonoBehaviour {
 			albumdata.RemoveAt (selecting_ImageNum);
 		} else {
 			texturedata.RemoveAt (selecting_ImageNum);
+			for (int i = selecting_ImageNum; i < isSavedSS.Length - 1; i++) { isSavedSS [i] = isSavedSS [i + 1]; }
+			isSavedSS [isSavedSS.Length - 1] = false;
 		}
 
 

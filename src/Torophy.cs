@@ -65,8 +65,8 @@ public class Torophy : MonoBehaviour {
 						count [3] += GameControll.gamedata.ZukanShowCnt [ZD.id];
 					}
 				} else if (ZD.genre == 3) {
-					// Unlike checkTorophyRanks, this counts a genre 3 entry only when its use
-					// contains "1", so the shown count can differ from the one used for awards.
+					// A genre 3 entry counts only when its use contains "1", here and in
+					// checkTorophyRanks alike.
 					MatchCollection SceneNo = Regex.Matches(ZD.use, "1");
 					if(SceneNo.Count > 0 && GameControll.gamedata.ZukanShowCnt.ContainsKey(ZD.id) && GameControll.gamedata.ZukanShowCnt[ZD.id] > 0) {
 						count [2]++;
@@ -147,7 +147,7 @@ public class Torophy : MonoBehaviour {
 						count [3] += GameControll.gamedata.ZukanShowCnt [ZD.id];
 					}
 				} else if (ZD.genre == 3) {
-					if(GameControll.gamedata.ZukanShowCnt.ContainsKey(ZD.id) && GameControll.gamedata.ZukanShowCnt[ZD.id] > 0) {
+					if(Regex.Matches(ZD.use, "1").Count > 0 && GameControll.gamedata.ZukanShowCnt.ContainsKey(ZD.id) && GameControll.gamedata.ZukanShowCnt[ZD.id] > 0) {
 						count [2]++;
 					}
 				}

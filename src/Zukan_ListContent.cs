@@ -171,7 +171,7 @@ public class Zukan_ListContent : MonoBehaviour {
 						chImageNum = 0;
 					}
 
-					chImageTime += float.Parse(animationdata.Animations[chImageNum][1]);
+					chImageTime += float.Parse(animationdata.Animations[chImageNum][1], System.Globalization.CultureInfo.InvariantCulture);
 					setSprite(CSprite,animationdata.Animations[chImageNum][0]);
 				}
 				else
@@ -181,13 +181,13 @@ public class Zukan_ListContent : MonoBehaviour {
 					if( animationdata.loop == ((int)AnimationData.animationLoop.折り返し))
 					{
 						chImageNum = (animationdata.Animations.Length-2);
-						chImageTime += float.Parse(animationdata.Animations[chImageNum][1]);
+						chImageTime += float.Parse(animationdata.Animations[chImageNum][1], System.Globalization.CultureInfo.InvariantCulture);
 						setSprite(CSprite,animationdata.Animations[chImageNum][0]);
 					}
 					else
 					{
 						chImageNum = 0;
-						chImageTime += float.Parse(animationdata.Animations[chImageNum][1]);
+						chImageTime += float.Parse(animationdata.Animations[chImageNum][1], System.Globalization.CultureInfo.InvariantCulture);
 						setSprite(CSprite,animationdata.Animations[chImageNum][0]);
 					}
 				}

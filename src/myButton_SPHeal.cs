@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-public class myButton_SPHeal : Button, IPointerEnterHandler, IPointerUpHandler ,IPointerDownHandler{
+public class myButton_SPHeal : Button, IPointerEnterHandler, IPointerUpHandler ,IPointerDownHandler, IPointerExitHandler{
 
 	private bool PointerDown;
 	private float timePointerDown;

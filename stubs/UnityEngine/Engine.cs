@@ -11,6 +11,7 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeScale = 1;
+        public static int frameCount { get { return PlayerLoop.frameCount; } }
         internal static void Advance(float step)
         {
             deltaTime = step * timeScale;
