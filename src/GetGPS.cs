@@ -34,9 +34,8 @@ public class GetGPS : MonoBehaviour
 	}
     public void get_GPS()
     {
-        // A new request starts only when neither step is running. isGetting[0] is not cleared when
-        // location access is disabled or GPSOn is turned off during the wait, and after either of
-        // those this check blocks every later call.
+        // A new request starts only when neither step is running. Each step clears its flag on
+        // every way out.
         if (!isGetting[0] && !isGetting[1] && !isGetting[2])
         {
             isGetting[0] = true;
@@ -60,6 +59,7 @@ public class GetGPS : MonoBehaviour
         //位置情報取得が許可されていなければ終了
         if (!Input.location.isEnabledByUser)
         {
+            isGetting[0] = false;
             GameControll.gamedata.GPSOn = false;
             yield break;
         }
@@ -74,11 +74,13 @@ public class GetGPS : MonoBehaviour
         }
         if (!GameControll.gamedata.GPSOn)
         {
+            isGetting[0] = false;
             yield break;
         }
         //取得失敗
         if (wait < 1)
         {
+            Input.location.Stop();
             isGetting[0] = false;
             GameControll.gamedata.GPSOn = false;
             yield break;
@@ -86,6 +88,7 @@ public class GetGPS : MonoBehaviour
         //GPS status取得エラー
         if (Input.location.status == LocationServiceStatus.Failed)
         {
+            Input.location.Stop();
             isGetting[0] = false;
             GameControll.gamedata.GPSOn = false;
             yield break;
@@ -104,8 +107,8 @@ public class GetGPS : MonoBehaviour
     public IEnumerator GetWeather()
     {
         isGetting[1] = true;
-        // Coordinates are put into the query with the default float-to-string conversion.
-        string query = "http://api.openweathermap.org/data/2.5/weather?lat=" + GameControll.GPS_lat + "&lon=" + GameControll.GPS_lon;
+        // Coordinates are put into the query with a dot as the decimal point, whatever the locale.
+        string query = "http://api.openweathermap.org/data/2.5/weather?lat=" + GameControll.GPS_lat.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&lon=" + GameControll.GPS_lon.ToString(System.Globalization.CultureInfo.InvariantCulture);
         string url = query + "&APPID=YOUR_OPENWEATHERMAP_APPID";
 		if(Data.isDebug)Debug.Log(query);
         WWW www = new WWW(url);
@@ -119,6 +122,7 @@ public class GetGPS : MonoBehaviour
         }
         if (!GameControll.gamedata.GPSOn)
         {
+            isGetting[1] = false;
             yield break;
         }
         if (wait < 1)

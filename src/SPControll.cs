@@ -79,11 +79,13 @@ public class SPControll : MonoBehaviour {
 					Debug.Log("get_date : success");
 					Debug.Log(www.text);
 				}
-				// The server body must be exactly "yyyy-MM-dd HH:mm:ss"; any other text throws
-				// here, and then connecting is never set back to false.
-				SP_Plus_by_datetime(DateTime.ParseExact(www.text, "yyyy-MM-dd HH:mm:ss", null));
-				
-				GameControll.isSuccessConnect = true;
+				// The server body must be exactly "yyyy-MM-dd HH:mm:ss"; any other text leaves the
+				// sync failed, and connecting is still set back to false below.
+				DateTime serverDatetime;
+				if(DateTime.TryParseExact(www.text, "yyyy-MM-dd HH:mm:ss", null, System.Globalization.DateTimeStyles.None, out serverDatetime)){
+					SP_Plus_by_datetime(serverDatetime);
+					GameControll.isSuccessConnect = true;
+				}
 			}else{
 				if(Data.isDebug){
 					Debug.Log("get_date : failed");

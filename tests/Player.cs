@@ -10,14 +10,16 @@ static class Player
     static readonly string Example = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory,
         "..", "..", "..", "..", "example", "bin", new DirectoryInfo(AppContext.BaseDirectory).Parent.Name, "net10.0", "example.dll"));
 
-    static readonly Lazy<StandInServer.Server> server = new Lazy<StandInServer.Server>(() =>
+    public static int FreePort()
     {
         var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
         probe.Start();
         int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        return new StandInServer.Server(port);
-    });
+        return port;
+    }
+
+    static readonly Lazy<StandInServer.Server> server = new Lazy<StandInServer.Server>(() => new StandInServer.Server(FreePort()));
     /// <summary>The stand-in server, started once for all tests: pass it as GAME_SERVER.</summary>
     public static Dictionary<string, string> Server(params (string, string)[] more)
     {

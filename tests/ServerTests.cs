@@ -37,6 +37,22 @@ public class ServerTests
     }
 
     [Fact]
+    public void AnUnreadableServerTimeLeavesTheNextSyncFreeToRun()
+    {
+        string url = "http://127.0.0.1:" + Player.FreePort() + "/";
+        using var busy = new System.Net.HttpListener();
+        busy.Prefixes.Add(url);
+        busy.Start();
+        Task.Run(() =>
+        {
+            try { while (true) { var c = busy.GetContext(); c.Response.OutputStream.Write("<html>busy</html>"u8); c.Response.Close(); } }
+            catch (Exception) { }
+        });
+        string output = Player.Run(Player.Save(), "wait 12; pause; wait 1; resume; wait 2", "--debug", new() { ["GAME_SERVER"] = url });
+        Assert.Contains("Start:get_date_server", output.Substring(output.IndexOf("> resume")));
+    }
+
+    [Fact]
     public void GpsOnFetchesLocationAndWeatherAndRedrawsTheSky()
     {
         string dir = Player.Save(d => d.GPSOn = false);
@@ -51,6 +67,9 @@ public class ServerTests
     {
         string dir = Player.Save(d => d.GPSOn = true);
         string output = Player.Run(dir, "wait 12; show NiwasakiBG", env: Player.Server(("GAME_LOCATION", "35.6801,139.7601")));
+        Assert.Matches(@"Sora_Obj \[main_sora0[789]\]", Player.LastShow(output));
+        // A locale with a decimal comma still sends the location with a dot.
+        output = Player.Run(dir, "wait 12; show NiwasakiBG", env: Player.Server(("GAME_LOCATION", "35.6801,139.7601"), ("LC_ALL", "de_DE.UTF-8")));
         Assert.Matches(@"Sora_Obj \[main_sora0[789]\]", Player.LastShow(output));
     }
 
