@@ -151,7 +151,7 @@ public class Updater
                 dataSize = 1;
             }
             // Bytes 22-23 hold the channel count in this header layout and are passed as
-            // AudioClip's channels argument.
+            // AudioClip's channels argument; its length is given in frames, samples per channel.
             int fmtID = readBinary[23] * 256 + readBinary[22];
             int samplingrate = (((readBinary[27] * 256) + readBinary[26]) * 256 + readBinary[25]) * 256 + readBinary[24];
             int fileSize = 0;
@@ -197,7 +197,7 @@ public class Updater
                 musicData[i] = (musicSource * 2) / (float)hosei;
             }
 
-            AudioClip audioClip = AudioClip.Create(fileName, musicData.Length, fmtID, samplingrate, false, false);
+            AudioClip audioClip = AudioClip.Create(fileName, musicData.Length / fmtID, fmtID, samplingrate, false, false);
             audioClip.SetData(musicData, 0);
             AudioClips.Add(fName, audioClip);
         }

@@ -18,6 +18,21 @@ public class ServerTests
     }
 
     [Fact]
+    public void AnUpdatedStereoSoundLastsAsLongAsItsFrames()
+    {
+        string dir = Player.Save();
+        var wav = new MemoryStream();
+        using (var w = new BinaryWriter(wav))
+        {
+            w.Write("RIFF"u8); w.Write(36 + 32000); w.Write("WAVEfmt "u8); w.Write(16); w.Write((short)1); w.Write((short)2);
+            w.Write(8000); w.Write(32000); w.Write((short)4); w.Write((short)16); w.Write("data"u8); w.Write(32000); w.Write(new byte[32000]);
+        }
+        Player.Update(dir, "se_stereo", wav.ToArray());
+        Player.Load(dir);
+        Assert.Equal(1f, Updater.getAudioData("se_stereo").length);
+    }
+
+    [Fact]
     public void WithTheServerDownTheBundledTablesStay()
     {
         string dir = Player.Save(d => d.ZukanShowCnt["z001"] = 1);

@@ -115,8 +115,8 @@ namespace UnityEngine
         private int channels = 1, frequency = 44100;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream, bool threeD)
         {
-            var clip = new AudioClip(name, channels <= 0 || frequency <= 0 ? 0 : (float)lengthSamples / channels / frequency);
-            clip.samples = new float[lengthSamples];
+            var clip = new AudioClip(name, channels <= 0 || frequency <= 0 ? 0 : (float)lengthSamples / frequency);
+            clip.samples = new float[lengthSamples * Math.Max(channels, 0)];
             clip.channels = channels; clip.frequency = frequency;
             return clip;
         }
