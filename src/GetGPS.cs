@@ -122,11 +122,13 @@ public class GetGPS : MonoBehaviour
         }
         if (!GameControll.gamedata.GPSOn)
         {
+            www.Dispose();
             isGetting[1] = false;
             yield break;
         }
         if (wait < 1)
         {
+            www.Dispose();
             isGetting[1] = false;
             GameControll.gamedata.GPSOn = false;
             yield break;
@@ -157,6 +159,7 @@ public class GetGPS : MonoBehaviour
 			if(Data.isDebug)Debug.Log(www.text);
         }
 
+        www.Dispose();
         isGetting[1] = false;
     }
 }

@@ -410,6 +410,7 @@ public class Other : MonoBehaviour {
 
 				BillingScriptMain.OpenBillingErrorDialog_text("通信に失敗しました。");//その他不明エラー
 			}
+			www.Dispose();
 		}
 	}
 

@@ -114,6 +114,7 @@ public class StampDLControll : MonoBehaviour {
 		}
 		
 		if (time_out) {
+			www.Dispose();
 			if(Data.isDebug) {
 				Debug.Log("DownloadStamp : timeout" + "\n" + "URL : " + url);
 			}

@@ -260,7 +260,7 @@ public class UpdaterControll : MonoBehaviour
         // Reset before the watcher starts. The flag belongs to the component, so two downloads at
         // once would share it.
         time_out = false;
-        // Gives up after 5 seconds of real time, and the WWW is then dropped without being stored.
+        // Gives up after 5 seconds of real time, and the WWW is then disposed without being stored.
         StartCoroutine(check_timeout(www, 5f));
 
         while (!www.isDone && !time_out)
@@ -270,6 +270,7 @@ public class UpdaterControll : MonoBehaviour
 
         if(time_out)
         {
+            www.Dispose();
             if(Data.isDebug)
             {
                 Debug.Log("DownloadData : timeout" + "\nURL : " + url);

@@ -1,12 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Collections;
 
 public class WebCameraController : MonoBehaviour {
 
 	private WebCamTexture webcamTexture;
 
     // Start is called before the first frame update
-    void Start() {
+    IEnumerator Start() {
 		WebCamDevice[] devices = WebCamTexture.devices;
 		if (devices != null && devices.Length > 0) {
 			// Uses the first listed camera. With no camera, the texture stays null and every play,
@@ -14,6 +15,8 @@ public class WebCameraController : MonoBehaviour {
 			webcamTexture = new WebCamTexture(devices[0].name);
 			GetComponent<RawImage>().texture = webcamTexture;
 			webcamTexture.Play();
+			// The feed reports its rotation only once its first frame has arrived.
+			while (!webcamTexture.didUpdateThisFrame) { yield return null; }
 			// Rotates the view by the feed's reported rotation so the image shows upright.
 			transform.localRotation = Quaternion.AngleAxis(webcamTexture.videoRotationAngle, Vector3.back);
 		}

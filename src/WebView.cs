@@ -50,6 +50,7 @@ public class WebView : MonoBehaviour
                 WWW www = new WWW(src);
                 yield return www;
                 result = www.text;
+                www.Dispose();
             }
             else
             {
@@ -170,6 +171,7 @@ public class WebView : MonoBehaviour
                 isrun_open_wv_byURL = false;
                 BillingScriptMain.OpenBillingErrorDialog_text("通信に失敗しました。");
             }
+            www.Dispose();
         }
     }
     private IEnumerator check_timeout(WWW www, float timeout)

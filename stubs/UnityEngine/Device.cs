@@ -17,14 +17,16 @@ namespace UnityEngine
     public class WebCamTexture : Texture
     {
         public static WebCamDevice[] devices { get { return new[] { new WebCamDevice { name = "Stand-in camera" } }; } }
+        private bool playing;
         public int videoRotationAngle { get { return 0; } }
+        public bool didUpdateThisFrame { get { return playing; } }
         public WebCamTexture(string deviceName) { name = deviceName; width = Screen.width; height = Screen.height; }
-        public void Play() { Console.WriteLine("[Camera] " + name + " playing"); }
-        public void Pause() { Console.WriteLine("[Camera] " + name + " paused"); }
-        public void Stop() { Console.WriteLine("[Camera] " + name + " stopped"); }
+        public void Play() { playing = true; Console.WriteLine("[Camera] " + name + " playing"); }
+        public void Pause() { playing = false; Console.WriteLine("[Camera] " + name + " paused"); }
+        public void Stop() { playing = false; Console.WriteLine("[Camera] " + name + " stopped"); }
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         public string url { get; private set; }
@@ -57,6 +59,8 @@ namespace UnityEngine
                 bytes = r.Content.ReadAsByteArrayAsync().Result;
             }
         }
+
+        public void Dispose() { bytes = null; }
 
     }
 }
