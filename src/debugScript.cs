@@ -332,18 +332,18 @@ public class DebugScript : MonoBehaviour {
 					// Only all-digit input below 24 is accepted, so a blank, malformed or
 					// out-of-range entry keeps the current hour.
 					MatchCollection mc = Regex.Matches (txt, @"^\d+$");
-					if (mc.Count > 0 && Data.myParseInt(txt) < 24) {
+					if (mc.Count > 0) {
 						tmp = Data.myParseInt(txt);
-						hour = tmp;
+						if (tmp < 24) { hour = tmp; }
 					}
 				}
 
 				if(Time_m.text.Equals(string.Empty)==false){
 					txt = Time_m.text;
 					MatchCollection mc = Regex.Matches (txt, @"^\d+$");
-					if (mc.Count > 0 && Data.myParseInt(txt) < 60) {
+					if (mc.Count > 0) {
 						tmp = Data.myParseInt(txt);
-						minute = tmp;
+						if (tmp < 60) { minute = tmp; }
 					}
 				}
 			}

@@ -116,7 +116,7 @@ namespace UnityEngine
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream, bool threeD)
         {
             var clip = new AudioClip(name, channels <= 0 || frequency <= 0 ? 0 : (float)lengthSamples / frequency);
-            clip.samples = new float[lengthSamples * Math.Max(channels, 0)];
+            clip.samples = new float[lengthSamples * channels];
             clip.channels = channels; clip.frequency = frequency;
             return clip;
         }
