@@ -3526,11 +3526,11 @@ public class Data {
     /// 現在地周辺のジャンル、確立を基に場所探し
     /// </summary>
     /// <returns>The near places.</returns>
-    public static Place[] getNearPlaces() { return getNearPlaces(0, Data.Min_deltaTime); }
-    public static Place[] getNearPlaces(int Type) { return getNearPlaces(Type, Data.Min_deltaTime); }
+    public static Place[] getNearPlaces() { return getNearPlaces(0, 0.1f); }
+    public static Place[] getNearPlaces(int Type) { return getNearPlaces(Type, 0.1f); }
     public static Place[] getNearPlaces(float Likelihood) { return getNearPlaces(0, Likelihood); }
     /// <summary>
-    /// Type 0 accepts any type. The overloads without a threshold use Min_deltaTime, which is 0.1.
+    /// Type 0 accepts any type. The overloads without a threshold use 0.1, as isNearPlace does.
     /// Every call here re-reads places through the plugin.
     /// </summary>
     public static Place[] getNearPlaces(int Type, float Likelihood)

@@ -24,7 +24,7 @@ public class LoadingAnimation : MonoBehaviour
     {
 
         // The step is capped at 0.1 s so a long frame hitch does not skip steps of the animation.
-        time += Mathf.Min(Time.deltaTime, 0.1f);
+        time += Mathf.Min(Time.deltaTime, Data.Min_deltaTime);
 
         // Wraps to 0 at 1 second, so the cycle is none, one, two, three dots in quarter-second
         // steps.
@@ -86,7 +86,7 @@ public class LoadingAnimation : MonoBehaviour
     void ImageAnimetion()
     {
         // Same 0.1 s cap as the dots, so a hitch cannot make the image jump far.
-        Image.transform.localPosition += Vector3.left * speed * Mathf.Min(Time.deltaTime, 0.1f);
+        Image.transform.localPosition += Vector3.left * speed * Mathf.Min(Time.deltaTime, Data.Min_deltaTime);
 
         // Moving it 1200 units right once it passes -600 brings it back to +600, giving a seamless
         // loop for an image built to tile every 1200 units.

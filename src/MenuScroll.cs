@@ -135,14 +135,14 @@ public class MenuScroll : MonoBehaviour {
 
 					// Each sample is the finger's travel times the clamped frame time, capped at
 					// 0.1 s so one slow frame cannot dominate the fling.
-					scroll_Positions.Add( Mathf.Min(Time.deltaTime, 0.1f) * (touchstart_x - touch.position.x) );
+					scroll_Positions.Add( Mathf.Min(Time.deltaTime, Data.Min_deltaTime) * (touchstart_x - touch.position.x) );
 					touchstart_x = touch.position.x;
 	
 					if (scroll_Positions.Count > scroll_history_max) scroll_Positions.RemoveAt (0);
 					break;
 
 				case TouchPhase.Ended:
-					scroll_Positions.Add( Mathf.Min(Time.deltaTime, 0.1f) * (touchstart_x - touch.position.x) );
+					scroll_Positions.Add( Mathf.Min(Time.deltaTime, Data.Min_deltaTime) * (touchstart_x - touch.position.x) );
 					touchstart_x = touch.position.x;
 	
 					if (scroll_Positions.Count > scroll_history_max) scroll_Positions.RemoveAt (0);
@@ -331,14 +331,14 @@ public class MenuScroll : MonoBehaviour {
 			if (isPush_pageUp) {
 				// The button motion is half of ScrollSpeed_k per second. At 60 fps a frame moves
 				// about 0.03, so half a page takes roughly 17 frames.
-				scrollPosX += Mathf.Min (Time.deltaTime, 0.1f) * ScrollSpeed_k * 0.5f;
+				scrollPosX += Mathf.Min (Time.deltaTime, Data.Min_deltaTime) * ScrollSpeed_k * 0.5f;
 				if (scrollPosX > 1) {
 					scrollPosX = 1;
 					cancel_PageUpDown ();
 				}
 
 			} else if (isPush_pageDown) {
-				scrollPosX -= Mathf.Min (Time.deltaTime, 0.1f) * ScrollSpeed_k * 0.5f;
+				scrollPosX -= Mathf.Min (Time.deltaTime, Data.Min_deltaTime) * ScrollSpeed_k * 0.5f;
 				if (scrollPosX < 0) {
 					scrollPosX = 0;
 					cancel_PageUpDown ();
@@ -346,13 +346,13 @@ public class MenuScroll : MonoBehaviour {
 
 			} else if (goto_default) {
 				if (scrollPosX < 0.5f) {
-					scrollPosX += Mathf.Min (Time.deltaTime, 0.1f) * ScrollSpeed_k * 0.5f;
+					scrollPosX += Mathf.Min (Time.deltaTime, Data.Min_deltaTime) * ScrollSpeed_k * 0.5f;
 					if (scrollPosX > 0.5f) {
 						scrollPosX = 0.5f;
 						cancel_PageUpDown ();
 					}
 				} else {
-					scrollPosX -= Mathf.Min (Time.deltaTime, 0.1f) * ScrollSpeed_k * 0.5f;
+					scrollPosX -= Mathf.Min (Time.deltaTime, Data.Min_deltaTime) * ScrollSpeed_k * 0.5f;
 					if (scrollPosX < 0.5f) {
 						scrollPosX = 0.5f;
 						cancel_PageUpDown ();

@@ -130,7 +130,7 @@ public class NiwasakiAnimation : MonoBehaviour {
 		while(DoorRight.transform.localPosition.x< 60){
 			if(!pause){
 				// Delta is capped at 0.1 s so a long frame cannot jump the door far past its stop.
-				DoorRight.transform.localPosition += Vector3.right*speed*Mathf.Min(Time.deltaTime,0.1f)*get_animationSpeed();
+				DoorRight.transform.localPosition += Vector3.right*speed*Mathf.Min(Time.deltaTime,Data.Min_deltaTime)*get_animationSpeed();
 				// The left door always mirrors the right one, so only the right door's x decides
 				// when a loop ends.
 				DoorLeft.transform.localPosition = -DoorRight.transform.localPosition;
@@ -148,7 +148,7 @@ public class NiwasakiAnimation : MonoBehaviour {
 		}
 		while(DoorRight.transform.localPosition.x< 500){
 			if(!pause){
-				DoorRight.transform.localPosition += Vector3.right*speed*Mathf.Min(Time.deltaTime,0.1f)*tmp*get_animationSpeed();
+				DoorRight.transform.localPosition += Vector3.right*speed*Mathf.Min(Time.deltaTime,Data.Min_deltaTime)*tmp*get_animationSpeed();
 				DoorLeft.transform.localPosition = -DoorRight.transform.localPosition;
 				// Multiplies the speed by 1.01 per unpaused frame, so the doors accelerate from 3x
 				// toward the 500 stop.
@@ -163,7 +163,7 @@ public class NiwasakiAnimation : MonoBehaviour {
 		SoundControll.PlaySE(SoundControll.fName_clDoor1,3);
 		while(DoorRight.transform.localPosition.x> 0){
 			if(!pause){
-				DoorRight.transform.localPosition -= Vector3.right*speed*Mathf.Min(Time.deltaTime,0.1f)*tmp*get_animationSpeed();
+				DoorRight.transform.localPosition -= Vector3.right*speed*Mathf.Min(Time.deltaTime,Data.Min_deltaTime)*tmp*get_animationSpeed();
 				// Clamps to zero so the doors never overshoot past closed; the closing sound plays
 				// once at that moment.
 				if(DoorRight.transform.localPosition.x< 0){
@@ -348,7 +348,7 @@ public class NiwasakiAnimation : MonoBehaviour {
 
 
 				if(!pause){
-					time += Mathf.Min(Time.deltaTime,0.1f)*get_animationSpeed();
+					time += Mathf.Min(Time.deltaTime,Data.Min_deltaTime)*get_animationSpeed();
 
 
 					for(int i = 0; i < DataLength; i++){
@@ -469,19 +469,19 @@ public class NiwasakiAnimation : MonoBehaviour {
 								}
 								case 2:{
 									float MoveSpeed = 300;
-									Objs[i].transform.localPosition += Vector3.left*MoveSpeed*Mathf.Min(Time.deltaTime,0.1f)*get_animationSpeed();
+									Objs[i].transform.localPosition += Vector3.left*MoveSpeed*Mathf.Min(Time.deltaTime,Data.Min_deltaTime)*get_animationSpeed();
 									break;
 								}										
 								case 3:{
 									float MoveSpeed = 150;
-									Objs[i].transform.localPosition += Vector3.left*MoveSpeed*Mathf.Min(Time.deltaTime,0.1f)*get_animationSpeed();
+									Objs[i].transform.localPosition += Vector3.left*MoveSpeed*Mathf.Min(Time.deltaTime,Data.Min_deltaTime)*get_animationSpeed();
 									break;
 								}
 								case 4:{
 									float MoveSpeed = 350;
 									// Type 4 rises only while frame 2 is showing.
 									if(chImage_num[i] == 2){
-										Objs[i].transform.localPosition += Vector3.up*MoveSpeed*Mathf.Min(Time.deltaTime,0.1f)*get_animationSpeed();	
+										Objs[i].transform.localPosition += Vector3.up*MoveSpeed*Mathf.Min(Time.deltaTime,Data.Min_deltaTime)*get_animationSpeed();	
 									}
 									break;
 								}

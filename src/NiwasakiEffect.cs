@@ -136,7 +136,7 @@ public class NiwasakiEffect : MonoBehaviour {
 		// more sprites.
 		if(sprites_A!=null && sprites_A.Count>=2){
 
-			time += Mathf.Min(Time.deltaTime,0.1f)*DebugScript.getAnimationSpeed();
+			time += Mathf.Min(Time.deltaTime,Data.Min_deltaTime)*DebugScript.getAnimationSpeed();
 			if(time > 0.3f){
 				// Subtracting 0.3 instead of resetting keeps leftover time, so the average rate
 				// stays at one step per 0.3 s.

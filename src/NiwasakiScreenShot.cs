@@ -434,7 +434,7 @@ public class NiwasakiScreenShot : MonoBehaviour {
 
 		setSS ();
 		while (time < max_time) {
-			time += Mathf.Min (Time.deltaTime, 0.1f);
+			time += Mathf.Min (Time.deltaTime, Data.Min_deltaTime);
 			if (time >= max_time) {
 				Image_frame_Objs [0].transform.parent.transform.localPosition = Image_window_defaultPos [0];
 				Image_frame_Objs [1].transform.parent.transform.localPosition = Image_window_defaultPos [1];
@@ -472,7 +472,7 @@ public class NiwasakiScreenShot : MonoBehaviour {
 		float time = 0f;
 		float max_time = 0.2f;
 		while (time < max_time) {
-			time += Mathf.Min (Time.deltaTime, 0.1f);
+			time += Mathf.Min (Time.deltaTime, Data.Min_deltaTime);
 			if (time >= max_time) {
 				Image_frame_Objs [0].transform.parent.transform.localPosition = 
 					Image_window_defaultPos [0] + Vector3.left*800;

@@ -244,7 +244,7 @@ public class Other : MonoBehaviour {
 		this.DotsAnimation=true;
 		while(true){
 			if(this.DotsAnimation){
-				time+=Mathf.Min(Time.deltaTime,0.1f);
+				time+=Mathf.Min(Time.deltaTime,Data.Min_deltaTime);
 				if(time<0 || time>=1){
 					time=0;
 				}

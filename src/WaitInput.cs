@@ -14,7 +14,7 @@ public class WaitInput : MonoBehaviour
             while (time > 0)
             {
                 // Each step counts at most 0.1 s, so one long frame cannot cut the wait short.
-                time -= Mathf.Min(0.1f, Time.deltaTime);
+                time -= Mathf.Min(Data.Min_deltaTime, Time.deltaTime);
                 yield return null;
                 // The input check runs after the yield, so input on the first frame does not end
                 // the wait.

@@ -157,7 +157,7 @@ public class Zukan_ListContent : MonoBehaviour {
 		if( anime_on && Mathf.Abs( ZukanScript.PagesParentScrollRect.horizontalNormalizedPosition - 0.5f ) < 0.001f)
 		{
 			// Frame time is capped at 0.1 s so a stall does not skip many frames at once.
-			time += Mathf.Min(Time.deltaTime, 0.1f) * ZukanScript.DebugScript.getAnimationSpeed();
+			time += Mathf.Min(Time.deltaTime, Data.Min_deltaTime) * ZukanScript.DebugScript.getAnimationSpeed();
 
 			if(time > chImageTime && animationdata.AnimationType != ((int)AnimationData.animationTypes.非アニメ) )
 			{

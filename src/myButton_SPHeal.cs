@@ -31,7 +31,7 @@ public class myButton_SPHeal : Button, IPointerEnterHandler, IPointerUpHandler ,
 		if(PointerDown){
 			// Hold time grows per frame, capped at 0.1 s. Past 1.2 s, OpenDebugMenu is called
 			// every frame until release, and only when Data.isDebug is set.
-			timePointerDown += Mathf.Min( Time.deltaTime , 0.1f);
+			timePointerDown += Mathf.Min( Time.deltaTime , Data.Min_deltaTime);
 
 			if(timePointerDown > 1.2f)
 			{

@@ -39,7 +39,7 @@ public class myButton_SaveDelete : Button, IPointerEnterHandler, IPointerUpHandl
 
 	void Update () {
 		if(PointerDown){
-			timePointerDown += Mathf.Min( Time.deltaTime , 0.1f);
+			timePointerDown += Mathf.Min( Time.deltaTime , Data.Min_deltaTime);
 
 			// After 2 s held, with frame time capped at 0.1 s, the save is replaced with defaults
 			// and the Logo scene loads. Releasing or leaving earlier resets the timer.
