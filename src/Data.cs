@@ -531,7 +531,7 @@ public class Data {
                         // In this table both "-" and empty cells become "0", unlike other tables
                         // which use string.Empty. The checks on week, weather and event ids below
                         // rely on "0".
-                        if (strsub[i].Equals("-") || strsub[i].Equals(string.Empty))
+                        if (strsub[i].Equals(NULL_STRING) || strsub[i].Equals(string.Empty))
                         {
                             strsub[i] = "0";
                         }
@@ -717,7 +717,7 @@ public class Data {
                     string[] strsub = strs[n].Split(',');
                     for (int i = 0; i < strsub.Length; i++)
                     {
-                        if (strsub[i].Equals("-"))
+                        if (strsub[i].Equals(NULL_STRING))
                         {
                             strsub[i] = string.Empty;
                         }
@@ -856,7 +856,7 @@ public class Data {
                     string[] strsub = strs[n].Split(',');
                     for (int i = 0; i < strsub.Length; i++)
                     {
-                        if (strsub[i].Equals("-"))
+                        if (strsub[i].Equals(NULL_STRING))
                         {
                             strsub[i] = string.Empty;
                         }
@@ -1046,7 +1046,7 @@ public class Data {
         // Only the first "jump" entry of each animation is followed.
         for (int i = 0; i < animationdata.Animations.Length; i++)
         {
-            if (animationdata.Animations[i][0].Equals("jump"))
+            if (animationdata.Animations[i][0].Equals(COMMAND_JUMP))
             {
                 jumpId = animationdata.Animations[i][1];
                 break;
@@ -1070,7 +1070,7 @@ public class Data {
                 jumpId = string.Empty;
                 for (int i = 0; i < jumpAnimationData.Animations.Length; i++)
                 {
-                    if (jumpAnimationData.Animations[i][0].Equals("jump"))
+                    if (jumpAnimationData.Animations[i][0].Equals(COMMAND_JUMP))
                     {
                         jumpId = jumpAnimationData.Animations[i][1];
                         break;
@@ -1102,7 +1102,7 @@ public class Data {
                 string jumpId = string.Empty;
                 for (int i = 0; i < animationdata.Animations.Length; i++)
                 {
-                    if (animationdata.Animations[i][0].Equals("jump"))
+                    if (animationdata.Animations[i][0].Equals(COMMAND_JUMP))
                     {
                         jumpId = animationdata.Animations[i][1];
                         break;
@@ -1122,7 +1122,7 @@ public class Data {
                         jumpId = string.Empty;
                         for (int i = 0; i < jumpAnimationData.Animations.Length; i++)
                         {
-                            if (jumpAnimationData.Animations[i][0].Equals("jump"))
+                            if (jumpAnimationData.Animations[i][0].Equals(COMMAND_JUMP))
                             {
                                 jumpId = jumpAnimationData.Animations[i][1];
                                 break;
@@ -1156,7 +1156,7 @@ public class Data {
                     string[] strsub = strs[n].Split(',');
                     for (int i = 0; i < strsub.Length; i++)
                     {
-                        if (strsub[i].Equals("-"))
+                        if (strsub[i].Equals(NULL_STRING))
                         {
                             strsub[i] = string.Empty;
                         }
@@ -1373,7 +1373,7 @@ public class Data {
                     string[] strsub = strs[n].Split(',');
                     for (int i = 0; i < strsub.Length; i++)
                     {
-                        if (strsub[i].Equals("-"))
+                        if (strsub[i].Equals(NULL_STRING))
                         {
                             strsub[i] = string.Empty;
                         }
@@ -1519,7 +1519,7 @@ public class Data {
                     string[] strsub = strs[n].Split(',');
                     for (int i = 0; i < strsub.Length; i++)
                     {
-                        if (strsub[i].Equals("-"))
+                        if (strsub[i].Equals(NULL_STRING))
                         {
                             strsub[i] = string.Empty;
                         }
@@ -1645,7 +1645,7 @@ public class Data {
                     string[] strsub = strs[n].Split(',');
                     for (int i = 0; i < strsub.Length; i++)
                     {
-                        if (strsub[i].Equals("-"))
+                        if (strsub[i].Equals(NULL_STRING))
                         {
                             strsub[i] = string.Empty;
                         }
@@ -1772,7 +1772,7 @@ public class Data {
                     string[] strsub = strs[n].Split(',');
                     for (int i = 0; i < strsub.Length; i++)
                     {
-                        if (strsub[i].Equals("-"))
+                        if (strsub[i].Equals(NULL_STRING))
                         {
                             strsub[i] = string.Empty;
                         }
@@ -1874,7 +1874,7 @@ public class Data {
                     string[] strsub = strs[n].Split(',');
                     for (int i = 0; i < strsub.Length; i++)
                     {
-                        if (strsub[i].Equals("-"))
+                        if (strsub[i].Equals(NULL_STRING))
                         {
                             strsub[i] = string.Empty;
                         }
@@ -2024,7 +2024,7 @@ public class Data {
                     string[] strsub = strs[n].Split(',');
                     for (int i = 0; i < strsub.Length; i++)
                     {
-                        if (strsub[i].Equals("-"))
+                        if (strsub[i].Equals(NULL_STRING))
                         {
                             strsub[i] = string.Empty;
                         }
@@ -2196,7 +2196,7 @@ public class Data {
                     string[] strsub = strs[n].Split(',');
                     for (int i = 0; i < strsub.Length; i++)
                     {
-                        if (strsub[i].Equals("-"))
+                        if (strsub[i].Equals(NULL_STRING))
                         {
                             strsub[i] = string.Empty;
                         }
@@ -3359,7 +3359,7 @@ public class Data {
                     {
                         // Both "-" and empty cells become empty here. check_NewsData then rejects
                         // rows missing an id, title, image or text.
-                        if (strsub[i].Equals("-") || strsub[i].Equals(string.Empty))
+                        if (strsub[i].Equals(NULL_STRING) || strsub[i].Equals(string.Empty))
                         {
                             strsub[i] = string.Empty;
                         }

@@ -109,7 +109,7 @@ public class GetGPS : MonoBehaviour
         isGetting[1] = true;
         // Coordinates are put into the query with a dot as the decimal point, whatever the locale.
         string query = "http://api.openweathermap.org/data/2.5/weather?lat=" + GameControll.GPS_lat.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&lon=" + GameControll.GPS_lon.ToString(System.Globalization.CultureInfo.InvariantCulture);
-        string url = query + "&APPID=YOUR_OPENWEATHERMAP_APPID";
+        string url = query + "&APPID=" + Data.OpenWeatherMap_APPID;
 		if(Data.isDebug)Debug.Log(query);
         WWW www = new WWW(url);
         int wait = 10;

@@ -372,7 +372,7 @@ public class NiwasakiAnimation : MonoBehaviour {
 								string spriteName = string.Empty;
 								if(0<= chImage_num[i] && chImage_num[i] < animationDatas[i].Animations.Length){
 									//コマ情報の中でAnimationDataのロード
-									if(animationDatas[i].Animations[chImage_num[i]][0] == "jump"){
+									if(animationDatas[i].Animations[chImage_num[i]][0] == Data.COMMAND_JUMP){
 										Objs[i].transform.localPosition -= new Vector3(animationDatas[i].movePos.x , animationDatas[i].movePos.y , 0);
 
 										animationDatas[i] = Data.getAnimationData_byid( animationDatas[i].Animations[chImage_num[i]][1]);
@@ -440,7 +440,7 @@ public class NiwasakiAnimation : MonoBehaviour {
 								}
 								// For type 7 a "warp" frame teleports the character and faces it
 								// toward the centre, with ReverseImage flipping the facing.
-								if(animationDatas[i].AnimationType==7 && spriteName.Equals("warp")){
+								if(animationDatas[i].AnimationType==7 && spriteName.Equals(Data.WarpSpriteName)){
 									float WarpPos_X = UnityEngine.Random.Range(-200f,200f);
 									float WarpPos_Y = UnityEngine.Random.Range(-250f,50f);
 									Objs[i].transform.localPosition = new Vector3(WarpPos_X , WarpPos_Y,0);

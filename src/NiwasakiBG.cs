@@ -17,7 +17,7 @@ public class NiwasakiBG : MonoBehaviour {
 	/// </summary>
 	public string setBG_bydatetime(DateTime datetime , Weather.Status weatherstatus){
 
-		if(NiwasakiMain.getNiwasakiMode() == 0){ // Mainならば処理
+		if(NiwasakiMain.getNiwasakiMode() == Flag.niwasakiMode.Normal){ // Mainならば処理
 
 			int month = datetime.Month;
 			BGSettingData_BGYama[] BGSettingDatas = Data.get_BGSettingData_BGYama_All();
@@ -108,7 +108,7 @@ public class NiwasakiBG : MonoBehaviour {
 	void setBG_byfname(string fname){
 		Sprite sprite = Data.getSprite_bypath(fname); 
 		BG_Obj.GetComponent<Image>().sprite = sprite;
-		if(NiwasakiMain.getNiwasakiMode() == 0){ // Mainならば処理
+		if(NiwasakiMain.getNiwasakiMode() == Flag.niwasakiMode.Normal){ // Mainならば処理
 			BG_Obj.SetActive(true);
 			BG_Real_Obj.SetActive(false);
 			BG_Engawa_Obj.SetActive(false);
@@ -121,7 +121,7 @@ public class NiwasakiBG : MonoBehaviour {
 	void setSora_byfname(string fname){
 		Sprite sprite = Data.getSprite_bypath(fname); 
 		Sora_Obj.GetComponent<Image>().sprite = sprite;
-		if(NiwasakiMain.getNiwasakiMode() == 0){ // Mainならば処理
+		if(NiwasakiMain.getNiwasakiMode() == Flag.niwasakiMode.Normal){ // Mainならば処理
 			Sora_Obj.SetActive(true);
 		}else{
 			Sora_Obj.SetActive(false);
@@ -130,7 +130,7 @@ public class NiwasakiBG : MonoBehaviour {
 	void setYama_byfname(string fname){
 		Sprite sprite = Data.getSprite_bypath(fname); 
 		Yama_Obj.GetComponent<Image>().sprite = sprite;
-		if(NiwasakiMain.getNiwasakiMode() == 0){ // Mainならば処理
+		if(NiwasakiMain.getNiwasakiMode() == Flag.niwasakiMode.Normal){ // Mainならば処理
 			Yama_Obj.SetActive(true);
 		}else{
 			Yama_Obj.SetActive(false);

@@ -29,7 +29,7 @@ public class NiwasakiEffect : MonoBehaviour {
 
 		// Rain sprites are raised 220 units; snow and the time-of-day effects stay at the origin.
 		float height = 220;
-		if(NiwasakiMain.getNiwasakiMode() == 0){ // Mainならば処理
+		if(NiwasakiMain.getNiwasakiMode() == Flag.niwasakiMode.Normal){ // Mainならば処理
 			switch(weatherstatus){
 			case Weather.Status.shower_rain:
 				Effect_Obj_A.transform.localPosition = Vector3.up*height;

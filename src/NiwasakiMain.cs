@@ -62,7 +62,7 @@ public class NiwasakiMain : MonoBehaviour {
 	private Image Door_L_Image;
 	[SerializeField]
 	private Sprite[] DoorSprites;
-	private static int NiwasakiMode = 0;
+	private static int NiwasakiMode = Flag.niwasakiMode.Normal;
 	[SerializeField]
 	private Sprite DoorSpriteReal;
 	[SerializeField]
@@ -189,7 +189,7 @@ public class NiwasakiMain : MonoBehaviour {
 	/// 障子(Main関連)
 	////////////////////////////////
 	void setDoorImage(){
-		if (NiwasakiMode == 0) {
+		if (NiwasakiMode == Flag.niwasakiMode.Normal) {
 			setDoorImageNomal ();
 		} else {
 			setDoorImageReal ();
@@ -227,7 +227,7 @@ public class NiwasakiMain : MonoBehaviour {
 		if (this.isrun_tutorial == true) {
 			Door_R_Image.sprite = DoorSprites [0];
 			Door_L_Image.sprite = DoorSprites [0];
-		} else if(getNiwasakiMode() == 0){
+		} else if(getNiwasakiMode() == Flag.niwasakiMode.Normal){
 			// The range 0..74 with weights 55, 15, 4, 1 leaves out the fifth colour of the normal
 			// door, so shadow doors use only the first four.
 			int rand = Random.Range (0, 75);//完全ランダムよりちょっと黒めにしてみる
@@ -269,7 +269,7 @@ public class NiwasakiMain : MonoBehaviour {
 	}
 
 	public void changeNiwasakiMode(){
-		if (NiwasakiMode == 0) {
+		if (NiwasakiMode == Flag.niwasakiMode.Normal) {
 			// Camera mode is entered only when camera permission is already granted; otherwise
 			// nothing changes, but the scene is still redrawn and the sound still plays.
 			if (GameControll.CheckPermission ("android.permission.CAMERA") == true) {
@@ -281,7 +281,7 @@ public class NiwasakiMain : MonoBehaviour {
 				}
 			}
 		} else {
-			NiwasakiMode = 0;
+			NiwasakiMode = Flag.niwasakiMode.Normal;
 			setDoorImage ();
 			if (ModeButtonSprites != null && ModeButtonSprites.Length >= 2) {
 				PositiveButton.GetComponent<Image>().sprite = ModeButtonSprites[0];
@@ -352,7 +352,7 @@ public class NiwasakiMain : MonoBehaviour {
 		//障子上のオブジェクトを初期化
 		NiwasakiTokusyu.setDefault ();
 
-		if (NiwasakiMode == 0) {
+		if (NiwasakiMode == Flag.niwasakiMode.Normal) {
 			//①条件に合うイベントを選択
 			string eventId = getEventId_byDateTime (datetime);
 			EventData eventdata;
@@ -555,7 +555,7 @@ public class NiwasakiMain : MonoBehaviour {
 			showncnt += GameControll.showncnt_animationId_byZukanData (ZukanData);
 		}
 		int level = 0;
-		if (NiwasakiMode == 0) {
+		if (NiwasakiMode == Flag.niwasakiMode.Normal) {
 			if (showncnt > 35) {
 				level = 2;
 			} else if (showncnt > 15) {

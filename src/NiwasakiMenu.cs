@@ -317,7 +317,7 @@ public class NiwasakiMenu : MonoBehaviour {
 	//スクリーンショットメニューを開く
 	public void OpenSSMenu(){
 		//ラベル状態を現在のモードに合わせて初期化する。
-		if(NiwasakiMain.getNiwasakiMode() == 0){
+		if(NiwasakiMain.getNiwasakiMode() == Flag.niwasakiMode.Normal){
 			//にわさきモードの場合
 			SSOKButton.SetActive(true);
 			SSDeleteButton.SetActive(true);

@@ -99,7 +99,7 @@ public class NiwasakiScreenShot : MonoBehaviour {
 	
 	private void setSScnt_Image(){
 		int tmp = 0;
-		if (NiwasakiMain.getNiwasakiMode () == 0) {
+		if (NiwasakiMain.getNiwasakiMode () == Flag.niwasakiMode.Normal) {
 			tmp = Data.SScnt_Max - albumdata.Count;
 		} else {
 			tmp = Data.SScnt_Max - texturedata.Count;
@@ -114,7 +114,7 @@ public class NiwasakiScreenShot : MonoBehaviour {
 	}
 
 	public int getCountSS(){
-		if (NiwasakiMain.getNiwasakiMode () == 0) {
+		if (NiwasakiMain.getNiwasakiMode () == Flag.niwasakiMode.Normal) {
 			if (albumdata != null) {
 				return albumdata.Count;
 			} else {
@@ -136,7 +136,7 @@ public class NiwasakiScreenShot : MonoBehaviour {
 
 			GameControll.IncrementScreenShotCnt ();
 			yield return flash();
-			if (NiwasakiMain.getNiwasakiMode () == 0) {
+			if (NiwasakiMain.getNiwasakiMode () == Flag.niwasakiMode.Normal) {
 				
 				AlbumData tmp_albumdata = new AlbumData ();
 				tmp_albumdata.datetime = GameControll.getDateTime();
@@ -317,7 +317,7 @@ public class NiwasakiScreenShot : MonoBehaviour {
 
 	private string ScreenShotPath(int num) {
 		// ファイル名を作成
-		string dirPath = Application.persistentDataPath + "/IMAGE/";
+		string dirPath = Application.persistentDataPath + "/" + Data.dirScreenShot;
 		DirectoryInfo DI = System.IO.Directory.CreateDirectory(dirPath);
 
 		string path = dirPath + "screenshot" + num.ToString("D8") + ".png";
@@ -343,7 +343,7 @@ public class NiwasakiScreenShot : MonoBehaviour {
 	}
 
 	public void setSS(){
-		if (NiwasakiMain.getNiwasakiMode () == 0) {
+		if (NiwasakiMain.getNiwasakiMode () == Flag.niwasakiMode.Normal) {
 			if (albumdata.Count > 1) {
 				arrowsObj.SetActive (true);
 			} else {
@@ -538,7 +538,7 @@ public class NiwasakiScreenShot : MonoBehaviour {
 
 
 	public void TwitterButton(){
-		if (NiwasakiMain.getNiwasakiMode () == 0) {
+		if (NiwasakiMain.getNiwasakiMode () == Flag.niwasakiMode.Normal) {
 			if (!SNS.Twitter_Button(albumdata[selecting_ImageNum])) {
 				NotFoundObjScript.setTextTwitter ();
 				NotFoundObjScript.openNotFoundObj();
@@ -552,7 +552,7 @@ public class NiwasakiScreenShot : MonoBehaviour {
 	}
 
 	public void FaceBookButton(){
-		if (NiwasakiMain.getNiwasakiMode () == 0) {
+		if (NiwasakiMain.getNiwasakiMode () == Flag.niwasakiMode.Normal) {
 			if(!SNS.FaceBook_Button(albumdata[selecting_ImageNum])){
 				NotFoundObjScript.setTextFacebook ();
 				NotFoundObjScript.openNotFoundObj();
@@ -573,7 +573,7 @@ public class NiwasakiScreenShot : MonoBehaviour {
 
 	public void DeleteButton(){
 		SoundControll.PlaySE (SoundControll.fName_submit,3f);
-		if (NiwasakiMain.getNiwasakiMode () == 0) {
+		if (NiwasakiMain.getNiwasakiMode () == Flag.niwasakiMode.Normal) {
 
 			Data.DeleteAlbumData_byAlbumName (albumdata [selecting_ImageNum].AlbumName);
 			albumdata.RemoveAt (selecting_ImageNum);

@@ -58,7 +58,7 @@ public class SNS : MonoBehaviour
 	/// called.
 	/// </summary>
 	void Start() {
-		dir_path = Application.persistentDataPath + "/TMP_IMAGE/";
+		dir_path = Application.persistentDataPath + "/" + Data.dirSNSImage;
 	}
 	
 	

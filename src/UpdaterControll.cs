@@ -32,7 +32,7 @@ public class UpdaterControll : MonoBehaviour
 		}
 
 		//サーバーからファイルリストを受け取る
-		yield return DownloadData("UpdateFileList.csv");
+		yield return DownloadData(Data.fName_updatelist);
 
         // LoadedData stays null after a timeout or an unknown apkType, which skips the whole
         // update.

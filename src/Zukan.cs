@@ -54,7 +54,7 @@ public class Zukan : MonoBehaviour {
         ZukanTitleImage.sprite = TitleSprite[genre - 1];
         BGImage.texture = Data.getTexture_bypath(BGImageName[genre - 1]);
 
-        ShowingZukanData = Data.getZukanDatas_bygenre(genre, 1);
+        ShowingZukanData = Data.getZukanDatas_bygenre(genre, (int)Flag.onOffFlag.ON);
         // Ceiling division gives 9 items in pages of 4 as 3 pages. An empty list gives (−1)/4 + 1
         // = 1 page, since integer division truncates toward zero.
         page_max = (ShowingZukanData.Length - 1) / (CntContents_inPage) + 1;
