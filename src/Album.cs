@@ -395,7 +395,7 @@ public class Album : MonoBehaviour {
         if (Num >= 0 && Num<10)
         {
             image.sprite = NumSprite[Num];
-            image.gameObject.GetComponent<RectTransform>().sizeDelta = (Vector2)image.sprite.bounds.size * 100 ;
+            image.gameObject.GetComponent<RectTransform>().sizeDelta = image.sprite.bounds.size * 100 ;
         }
         else
         {

@@ -32,7 +32,7 @@ public class AlbumContent : MonoBehaviour {
                 Vector2 tmp_size = ContentsParentObj.GetComponent<RectTransform>().sizeDelta;
 
                 // Scales the content to fit a 243x324 frame along whichever side limits it.
-                if ((float)243 * tmp_size.y > 324 * tmp_size.x)
+                if (243 * tmp_size.y > 324 * tmp_size.x)
                 {
                     ContentsParentObj.transform.localScale = new Vector3(324 / tmp_size.y, 324 / tmp_size.y, 1);
                 }

@@ -54,7 +54,7 @@ public class Data {
     /// <summary>
     /// 30 minutes in seconds: 30*60 = 1800.
     /// </summary>
-    public static double rewardInterval_setting = (double)(30 * 60);
+    public static double rewardInterval_setting = 30 * 60;
 
     public static int DefaultPrice_SPmax = 120;
     public static int DefaultPrice_min30 = 120;
@@ -235,8 +235,7 @@ public class Data {
             }
             // StringSplitOptions.None keeps empty rows in the middle of the file. The row parsers
             // reject them because they have too few columns.
-            strs = all_str.Split(new string[] { str_return }, StringSplitOptions.None);
-            return strs;
+            return all_str.Split(new string[] { str_return }, StringSplitOptions.None);
         }
 
         return null;
@@ -2335,11 +2334,11 @@ public class Data {
             {
                 return float.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
             }
-            else { return (float)0; }
+            else { return 0f; }
         }
         else
         {
-            return (float)0;
+            return 0f;
         }
     }
     #endregion
@@ -2587,8 +2586,7 @@ public class Data {
         {
             // Random.Range with int arguments excludes the upper bound, so the index runs from 0
             // to 61 and always stays inside PasswordChars.
-            char passwordStr = PasswordChars[UnityEngine.Random.Range(0, PasswordCharsLength)];
-            stringBuilder.Append(passwordStr);
+            stringBuilder.Append(PasswordChars[UnityEngine.Random.Range(0, PasswordCharsLength)]);
         }
 
         return stringBuilder.ToString();
@@ -3074,8 +3072,7 @@ public class Data {
                 // null (no album name) are skipped.
                 for (int i = 0; i < tmpJsonStr.Strs.Length; i++)
                 {
-                    AlbumData tmpD = new AlbumData();
-                    tmpD = AlbumDataJson_To_AlbumData(JsonMapper.ToObject<AlbumDataJson>(tmpJsonStr.Strs[i]));
+                    AlbumData tmpD = AlbumDataJson_To_AlbumData(JsonMapper.ToObject<AlbumDataJson>(tmpJsonStr.Strs[i]));
                     if (tmpD != null)
                     {
                         AlbumDatas.Add(tmpD);
@@ -3515,9 +3512,7 @@ public class Data {
         NearPlaces_All = new Place[jsondata["places"].Count];
         for (int i = 0; i < NearPlaces_All.Length; i++)
         {
-            Place tmp = new Place();
-            tmp = JsonMapper.ToObject<Place>(JsonMapper.ToJson(jsondata["places"][i]));
-            NearPlaces_All[i] = tmp;
+            NearPlaces_All[i] = JsonMapper.ToObject<Place>(JsonMapper.ToJson(jsondata["places"][i]));
         }
         return NearPlaces_All;
     }
@@ -3598,8 +3593,7 @@ public class Data {
         var packageManager = appContext.Call<AndroidJavaObject>("getPackageManager");
         // versionName from the installed package's info.
         var packageInfo = packageManager.Call<AndroidJavaObject>("getPackageInfo", appContext.Call<string>("getPackageName"), packageManager.GetStatic<int>("GET_ACTIVITIES"));
-        var ver = packageInfo.Get<string>("versionName");
-        return ver;
+        return packageInfo.Get<string>("versionName");
     }
 
     /// <summary>

@@ -190,8 +190,7 @@ public class GameControll : MonoBehaviour
     public static float get_maxSP_time()
     {
         // Example: SP 1.5 at the 60-minute rate gives (3 - 1.5) * 3600 = 5400 seconds.
-        float tmp_time = (SP_MAX - gamedata.SP) * Get_SP_base();
-        return tmp_time;
+        return (SP_MAX - gamedata.SP) * Get_SP_base();
     }
 
     //次のSPが回復するまでの時間をはじき出す

@@ -147,7 +147,7 @@ public class GetGPS : MonoBehaviour
             JsonData json = JsonMapper.ToObject(www.text);
             // Every condition id in the weather array is collected in order and passed on as one
             // array.
-            var i_max = (int)json["weather"].Count;
+            var i_max = json["weather"].Count;
             List<int> weatherIDs = new List<int>();
             for (int i = 0; i < i_max; i++)
             {

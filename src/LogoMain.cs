@@ -14,9 +14,7 @@ public class LogoMain : MonoBehaviour
         // 720x1280.
         if (Screen.height >= 2560)
         {
-            int tmp_height = Screen.height / 2;
-            int tmp_width = Screen.width / 2;
-            Screen.SetResolution(tmp_width, tmp_height, true);
+            Screen.SetResolution(Screen.width / 2, Screen.height / 2, true);
         }
         // The interstitial is requested this early so it has time to load before the Loading scene
         // waits on it.

@@ -51,7 +51,7 @@ public class NiwasakiBG : MonoBehaviour {
 
 			// With both weights zero the first choice is used: the month's first entry, or the
 			// default names when the month has none.
-			if(p+pnot==0 || (int)UnityEngine.Random.Range(0,p+pnot) < p){
+			if(p+pnot==0 || UnityEngine.Random.Range(0,p+pnot) < p){
 				setYama_byfname(fName_yama);
 				setBG_byfname(fName_mainBG);
 			}else{

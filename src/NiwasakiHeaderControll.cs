@@ -27,9 +27,7 @@ public class NiwasakiHeaderControll : MonoBehaviour {
 		int L = Mathf.CeilToInt(GameControll.get_nextSP_time());
 		// Splits whole seconds into h:mm:ss with hours unpadded, e.g. L = 3725 gives "1:02:05".
 		// CeilToInt keeps a partial second showing.
-		string str = "\n" + (L/(60*60)).ToString() + ":" + ( (L/60) % 60).ToString("D2") + ":" + (L%60).ToString("D2");
-
-		SPMax_Text.text = str;
+		SPMax_Text.text = "\n" + (L/(60*60)).ToString() + ":" + ( (L/60) % 60).ToString("D2") + ":" + (L%60).ToString("D2");
 		Update_SPGuageImage();
 	}
 

@@ -320,8 +320,7 @@ public class NiwasakiScreenShot : MonoBehaviour {
 		string dirPath = Application.persistentDataPath + "/" + Data.dirScreenShot;
 		DirectoryInfo DI = System.IO.Directory.CreateDirectory(dirPath);
 
-		string path = dirPath + "screenshot" + num.ToString("D8") + ".png";
-		return path;
+		return dirPath + "screenshot" + num.ToString("D8") + ".png";
 	}
 
 	public void set_allowSS(bool isOK){

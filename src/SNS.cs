@@ -233,7 +233,7 @@ public class SNS : MonoBehaviour
 	public void CreatePNG_bySSTexture(string path) {
 
 		//一時テクスチャを作成
-		int outWidth = (int)Mathf.Min (Mathf.FloorToInt(1280f * Screen.width / Screen.height), 960);
+		int outWidth = Mathf.Min (Mathf.FloorToInt(1280f * Screen.width / Screen.height), 960);
 		int outHeight = 1280;
 		int marginLeft = (960 - outWidth) / 2;
 		int marginTop = 0;

@@ -67,8 +67,7 @@ public class Torophy : MonoBehaviour {
 				} else if (ZD.genre == 3) {
 					// A genre 3 entry counts only when its use contains "1", here and in
 					// checkTorophyRanks alike.
-					MatchCollection SceneNo = Regex.Matches(ZD.use, "1");
-					if(SceneNo.Count > 0 && GameControll.gamedata.ZukanShowCnt.ContainsKey(ZD.id) && GameControll.gamedata.ZukanShowCnt[ZD.id] > 0) {
+					if(Regex.Matches(ZD.use, "1").Count > 0 && GameControll.gamedata.ZukanShowCnt.ContainsKey(ZD.id) && GameControll.gamedata.ZukanShowCnt[ZD.id] > 0) {
 						count [2]++;
 					}
 				}

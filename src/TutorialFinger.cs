@@ -51,7 +51,6 @@ public class TutorialFinger : MonoBehaviour {
 		}
 		else if (time < timeLength[1]) {
 			//(2) タップ
-			float val = time - timeLength[0];
 			Finger_R_Image.color = new Color(1f, 1f, 1f, 1f);
 			Finger_L_Image.color = Finger_R_Image.color;
 			Finger_R_RT.localScale = new Vector3(1f, 1f, 1f);

@@ -140,7 +140,6 @@ public class Updater
     {
         if (checkWav(readBinary))
         {
-            string fileName = fName;
             // Header fields are little-endian: bits per sample at 34, channel count at 22, sample
             // rate at 24 and data length at 40. 16-bit gives 2 bytes per sample, and fewer than 8
             // bits falls back to 1.
@@ -197,7 +196,7 @@ public class Updater
                 musicData[i] = (musicSource * 2) / (float)hosei;
             }
 
-            AudioClip audioClip = AudioClip.Create(fileName, musicData.Length / fmtID, fmtID, samplingrate, false, false);
+            AudioClip audioClip = AudioClip.Create(fName, musicData.Length / fmtID, fmtID, samplingrate, false, false);
             audioClip.SetData(musicData, 0);
             AudioClips.Add(fName, audioClip);
         }

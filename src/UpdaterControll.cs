@@ -102,7 +102,7 @@ public class UpdaterControll : MonoBehaviour
                     if (textOn)
                     {
                         // Floored progress; for example, 2 of 3 files shows 66%.
-                        DownloadText.text = Mathf.FloorToInt((100f * (float)fileCount / (float)fileCount_Max)).ToString() + "%";
+                        DownloadText.text = Mathf.FloorToInt((100f * fileCount / fileCount_Max)).ToString() + "%";
                     }
                     foreach (string fName in filelist.Keys)
                     {
@@ -158,7 +158,7 @@ public class UpdaterControll : MonoBehaviour
 
                             if (textOn)
                             {
-                                DownloadText.text = Mathf.FloorToInt((100f * (float)fileCount / (float)fileCount_Max)).ToString() + "%";
+                                DownloadText.text = Mathf.FloorToInt((100f * fileCount / fileCount_Max)).ToString() + "%";
                             }
                         }
                         else

@@ -209,7 +209,7 @@ public class Zukan_ListContent : MonoBehaviour {
 		}
 
 		// 大きさ調整
-		Vector2 size = (Vector2)this_Sprites[name].bounds.size * Chara_scale; 
+		Vector2 size = this_Sprites[name].bounds.size * Chara_scale; 
 		RectTransform rect = img.gameObject.GetComponent<RectTransform>();
 		if( rect != null ){
 			rect.sizeDelta = size;

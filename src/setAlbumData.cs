@@ -49,7 +49,7 @@ public class setAlbumData : MonoBehaviour
         // The RectTransform size follows the sprite's own size in units times 100, so images keep
         // their natural size before Object_Scale. Example: a sprite 2.5 x 1.2 units gives 250 x
         // 120.
-        CharacterA.gameObject.GetComponent<RectTransform>().sizeDelta = (Vector2)(CharacterA.sprite.bounds.size * 100);
+        CharacterA.gameObject.GetComponent<RectTransform>().sizeDelta = CharacterA.sprite.bounds.size * 100;
         // Only the three characters get a rotation; the other objects keep theirs.
         CharacterA.transform.localRotation = Quaternion.Euler(albumdata.CharacterA.ObjectRotation);
 
@@ -68,7 +68,7 @@ public class setAlbumData : MonoBehaviour
         CharacterB.sprite = Data.getSprite_bypath(albumdata.CharacterB.Object_fName);
         CharacterB.transform.localPosition = new Vector3(albumdata.CharacterB.Object_Pos.x, albumdata.CharacterB.Object_Pos.y, 0);
         CharacterB.transform.localScale = new Vector3(albumdata.CharacterB.Object_Scale, albumdata.CharacterB.Object_Scale, 1f);
-        CharacterB.gameObject.GetComponent<RectTransform>().sizeDelta = (Vector2)(CharacterB.sprite.bounds.size * 100);
+        CharacterB.gameObject.GetComponent<RectTransform>().sizeDelta = CharacterB.sprite.bounds.size * 100;
         CharacterB.transform.localRotation = Quaternion.Euler(albumdata.CharacterB.ObjectRotation);
 
         // The same empty check applies to character B's tip.
@@ -85,7 +85,7 @@ public class setAlbumData : MonoBehaviour
         CharacterC.sprite = Data.getSprite_bypath(albumdata.CharacterC.Object_fName);
         CharacterC.transform.localPosition = new Vector3(albumdata.CharacterC.Object_Pos.x, albumdata.CharacterC.Object_Pos.y, 0);
         CharacterC.transform.localScale = new Vector3(albumdata.CharacterC.Object_Scale, albumdata.CharacterC.Object_Scale, 1f);
-        CharacterC.gameObject.GetComponent<RectTransform>().sizeDelta = (Vector2)(CharacterC.sprite.bounds.size * 100);
+        CharacterC.gameObject.GetComponent<RectTransform>().sizeDelta = CharacterC.sprite.bounds.size * 100;
         CharacterC.transform.localRotation = Quaternion.Euler(albumdata.CharacterC.ObjectRotation);
 
         // The same empty check applies to character C's tip.
@@ -104,30 +104,30 @@ public class setAlbumData : MonoBehaviour
         EngawaObj.transform.localPosition = new Vector3(albumdata.Object_Engawa.Object_Pos.x, albumdata.Object_Engawa.Object_Pos.y, 0);
         EngawaObj.transform.localScale = new Vector3(albumdata.Object_Engawa.Object_Scale, albumdata.Object_Engawa.Object_Scale, 1f);
         // These objects have no rotation and no tip text, unlike the characters.
-        EngawaObj.gameObject.GetComponent<RectTransform>().sizeDelta = (Vector2)(EngawaObj.sprite.bounds.size * 100);
+        EngawaObj.gameObject.GetComponent<RectTransform>().sizeDelta = EngawaObj.sprite.bounds.size * 100;
         
 
         SoraObj.sprite = Data.getSprite_bypath(albumdata.Object_Sora.Object_fName);
         SoraObj.transform.localPosition = new Vector3(albumdata.Object_Sora.Object_Pos.x, albumdata.Object_Sora.Object_Pos.y, 0);
         SoraObj.transform.localScale = new Vector3(albumdata.Object_Sora.Object_Scale, albumdata.Object_Sora.Object_Scale, 1f);
-        SoraObj.gameObject.GetComponent<RectTransform>().sizeDelta = (Vector2)(SoraObj.sprite.bounds.size * 100);
+        SoraObj.gameObject.GetComponent<RectTransform>().sizeDelta = SoraObj.sprite.bounds.size * 100;
         
 
         Silhouette.sprite = Data.getSprite_bypath(albumdata.Silhouette.Object_fName);
         Silhouette.transform.localPosition = new Vector3(albumdata.Silhouette.Object_Pos.x, albumdata.Silhouette.Object_Pos.y, 0);
         Silhouette.transform.localScale = new Vector3(albumdata.Silhouette.Object_Scale, albumdata.Silhouette.Object_Scale, 1f);
-        Silhouette.gameObject.GetComponent<RectTransform>().sizeDelta = (Vector2)(Silhouette.sprite.bounds.size * 100);
+        Silhouette.gameObject.GetComponent<RectTransform>().sizeDelta = Silhouette.sprite.bounds.size * 100;
         
         SoraTokusyuObj.sprite = Data.getSprite_bypath(albumdata.Object_SoraTokusyu.Object_fName);
         SoraTokusyuObj.transform.localPosition = new Vector3(albumdata.Object_SoraTokusyu.Object_Pos.x, albumdata.Object_SoraTokusyu.Object_Pos.y, 0);
         SoraTokusyuObj.transform.localScale = new Vector3(albumdata.Object_SoraTokusyu.Object_Scale, albumdata.Object_SoraTokusyu.Object_Scale, 1f);
-        SoraTokusyuObj.gameObject.GetComponent<RectTransform>().sizeDelta = (Vector2)(SoraTokusyuObj.sprite.bounds.size * 100);
+        SoraTokusyuObj.gameObject.GetComponent<RectTransform>().sizeDelta = SoraTokusyuObj.sprite.bounds.size * 100;
 
 
         NiwaTokusyuObj.sprite = Data.getSprite_bypath(albumdata.Object_NiwaTokusyu.Object_fName);
         NiwaTokusyuObj.transform.localPosition = new Vector3(albumdata.Object_NiwaTokusyu.Object_Pos.x, albumdata.Object_NiwaTokusyu.Object_Pos.y, 0);
         NiwaTokusyuObj.transform.localScale = new Vector3(albumdata.Object_NiwaTokusyu.Object_Scale, albumdata.Object_NiwaTokusyu.Object_Scale, 1f);
-        NiwaTokusyuObj.gameObject.GetComponent<RectTransform>().sizeDelta = (Vector2)(NiwaTokusyuObj.sprite.bounds.size * 100);
+        NiwaTokusyuObj.gameObject.GetComponent<RectTransform>().sizeDelta = NiwaTokusyuObj.sprite.bounds.size * 100;
     }
 
     /// <summary>
