@@ -21,7 +21,7 @@ public class Data {
     public const float Min_deltaTime = 0.1f;
     public const string OpenWeatherMap_APPID = "YOUR_OPENWEATHERMAP_APPID";
 
-    private static string vertion = "1.0.0g";
+    private static string version = "1.0.0g";
     private static string versionDate = "20161101"; //最終更新日
 
     public static bool isDebug = false;
@@ -161,7 +161,7 @@ public class Data {
     /// <summary>
     /// JSONで保存するときのフォルダ名
     /// </summary>
-    private static string strage_name = "SAVE";
+    private static string storage_name = "SAVE";
     /// <summary>
     /// JSONで保存するときのファイル名
     /// </summary>
@@ -1476,7 +1476,7 @@ public class Data {
 
     private static List<string> getAnimationIds_byZukanId(string zukanId)
     {
-        List<string> resuleIds = new List<string>();
+        List<string> resultIds = new List<string>();
         if (zukanId != null && !zukanId.Equals(string.Empty))
         {
             AnimationData_All = getAnimationData_All();
@@ -1487,13 +1487,13 @@ public class Data {
                 // Only animation ids ending in "0" are linked to a zukan entry. For example,
                 // "c010" is linked and "c011" is not.
                 tmpMC = Regex.Matches(tmp.id, "0$");
-                if (tmpMC.Count > 0 && tmp.zukanId.Equals(zukanId) && !resuleIds.Contains(tmp.id))
+                if (tmpMC.Count > 0 && tmp.zukanId.Equals(zukanId) && !resultIds.Contains(tmp.id))
                 {
-                    resuleIds.Add(tmp.id);
+                    resultIds.Add(tmp.id);
                 }
             }
         }
-        return resuleIds;
+        return resultIds;
     }
     #endregion
 
@@ -2380,12 +2380,12 @@ public class Data {
 
         if (GameControll.gamedata != null)
         {
-            string strageFolderPath = Application.persistentDataPath + "/" + strage_name;
-            string savePath = strageFolderPath + "/" + savedata_name;
-            string tmpPath = strageFolderPath + "/tmp_" + savedata_name;
+            string storageFolderPath = Application.persistentDataPath + "/" + storage_name;
+            string savePath = storageFolderPath + "/" + savedata_name;
+            string tmpPath = storageFolderPath + "/tmp_" + savedata_name;
 
             // 保存先ディレクトリを作成する
-            Directory.CreateDirectory(strageFolderPath);
+            Directory.CreateDirectory(storageFolderPath);
 
             // The float/long converters must be registered before ToJson or ToObject, or LitJson
             // cannot handle the float fields.
@@ -2432,7 +2432,7 @@ public class Data {
             GameControll.gamedata = getDefaultGamedata();
             GameControll.check_SPTypeItem();
 
-            string filePath = Application.persistentDataPath + "/" + strage_name + "/" + savedata_name;
+            string filePath = Application.persistentDataPath + "/" + storage_name + "/" + savedata_name;
 
             if (File.Exists(filePath))
             {

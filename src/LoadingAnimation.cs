@@ -15,12 +15,12 @@ public class LoadingAnimation : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        LoadingTextAnimetion();
-        ImageAnimetion();
+        LoadingTextAnimation();
+        ImageAnimation();
     }
 
     //ドットを点滅させる
-    private void LoadingTextAnimetion()
+    private void LoadingTextAnimation()
     {
 
         // The step is capped at 0.1 s so a long frame hitch does not skip steps of the animation.
@@ -83,7 +83,7 @@ public class LoadingAnimation : MonoBehaviour
 
 
     //画像を動かす
-    void ImageAnimetion()
+    void ImageAnimation()
     {
         // Same 0.1 s cap as the dots, so a hitch cannot make the image jump far.
         Image.transform.localPosition += Vector3.left * speed * Mathf.Min(Time.deltaTime, Data.Min_deltaTime);

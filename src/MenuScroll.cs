@@ -169,26 +169,26 @@ public class MenuScroll : MonoBehaviour {
 	void scroll_plus_caseNoTouch( bool NoScroll = false ) {
 		float scrollPosX = 0;
 		float scrollSpeedShowing = ScrollSpeed;
-		int dataLenth = 0;
+		int dataLength = 0;
 		int page_now = 0;
 		bool NextPage_t = false;
 		int mode = 0; //1:detail, 2:zukan, 3:album
 
 		if (ZukanScript.DetailObj.activeSelf) {
 			scrollPosX = ZukanScript.DetailsParentScrollRect.horizontalNormalizedPosition;
-			dataLenth = ZukanScript.ShowingZukanData.Length;
+			dataLength = ZukanScript.ShowingZukanData.Length;
 			page_now = ZukanScript.detail_showingNum;
 			mode = 1;
 			
 		} else if (MenuZukanObj.activeSelf) {
 			scrollPosX = ZukanScript.PagesParentScrollRect.horizontalNormalizedPosition;
-			dataLenth = ZukanScript.page_max;
+			dataLength = ZukanScript.page_max;
 			page_now = ZukanScript.page_now;
 			mode = 2;
 
 		} else if (MenuAlbumObj.activeSelf) {
 			scrollPosX = AlbumScript.PagesParentScrollRect.horizontalNormalizedPosition;
-			dataLenth = AlbumScript.page_max;
+			dataLength = AlbumScript.page_max;
 			page_now = AlbumScript.page_now;
 			mode = 3;
 
@@ -197,7 +197,7 @@ public class MenuScroll : MonoBehaviour {
 
 
 		// With one page or fewer there is nothing to page to, so nothing moves.
-		if (dataLenth > 1) {
+		if (dataLength > 1) {
 			// 0.999 and 0.001 stand in for the ends, because float easing may never reach exactly
 			// 1 or 0.
 			if (scrollPosX >= 0.999f) {
@@ -267,7 +267,7 @@ public class MenuScroll : MonoBehaviour {
 			if (NextPage_t) {
 				// The sound plays only when the new index differs modulo the length, so a wrap
 				// that lands on the same entry stays silent.
-				if (dataLenth > 0 && (ZukanScript.detail_showingNum - page_now) % dataLenth != 0)
+				if (dataLength > 0 && (ZukanScript.detail_showingNum - page_now) % dataLength != 0)
 					PlaySE (SoundControll.fName_kursor);
 
 				ZukanScript.setDetail (page_now);
@@ -302,32 +302,32 @@ public class MenuScroll : MonoBehaviour {
 
 	void scroll_plus_PageUpDown() {
 		float scrollPosX = 0;
-		int dataLenth = 0;
+		int dataLength = 0;
 		int page_now = 0;
 		int mode = 0; //1:detail, 2:zukan, 3:album
 
 		if (ZukanScript.DetailObj.activeSelf) {
 			scrollPosX = ZukanScript.DetailsParentScrollRect.horizontalNormalizedPosition;
-			dataLenth = ZukanScript.ShowingZukanData.Length;
+			dataLength = ZukanScript.ShowingZukanData.Length;
 			page_now = ZukanScript.detail_showingNum;
 			mode = 1;
 
 		} else if (MenuZukanObj.activeSelf) {
 			scrollPosX = ZukanScript.PagesParentScrollRect.horizontalNormalizedPosition;
-			dataLenth = ZukanScript.page_max;
+			dataLength = ZukanScript.page_max;
 			page_now = ZukanScript.page_now;
 			mode = 2;
 
 		} else if (MenuAlbumObj.activeSelf) {
 			scrollPosX = AlbumScript.PagesParentScrollRect.horizontalNormalizedPosition;
-			dataLenth = AlbumScript.page_max;
+			dataLength = AlbumScript.page_max;
 			page_now = AlbumScript.page_now;
 			mode = 3;
 
 		} else
 			return;
 
-		if (dataLenth > 1) {
+		if (dataLength > 1) {
 			if (isPush_pageUp) {
 				// The button motion is half of ScrollSpeed_k per second. At 60 fps a frame moves
 				// about 0.03, so half a page takes roughly 17 frames.
@@ -382,19 +382,19 @@ public class MenuScroll : MonoBehaviour {
 	void UpdatePage() {
 		float scrollPosX = 0;
 
-		int dataLenth = 0;
+		int dataLength = 0;
 		int page_now = 0;
 		int mode = 0; //2:zukan, 3:album
 
 		if (MenuZukanObj.activeSelf) {
 			scrollPosX = ZukanScript.PagesParentScrollRect.horizontalNormalizedPosition;
-			dataLenth = ZukanScript.page_max;
+			dataLength = ZukanScript.page_max;
 			page_now = ZukanScript.page_now;
 			mode = 2;
 
 		} else if (MenuAlbumObj.activeSelf) {
 			scrollPosX = AlbumScript.PagesParentScrollRect.horizontalNormalizedPosition;
-			dataLenth = AlbumScript.page_max;
+			dataLength = AlbumScript.page_max;
 			page_now = AlbumScript.page_now;
 			mode = 3;
 
@@ -403,14 +403,14 @@ public class MenuScroll : MonoBehaviour {
 
 		//zukan
 		if (mode == 2) {
-			if (dataLenth > 1) {
+			if (dataLength > 1) {
 				if (scrollPosX > 1 - ScrollMin) {
 					if (pagePlus != 1) {
 						PlaySE (SoundControll.fName_kursor);
 						pagePlus = 1;
 						// page_now is 1-based here, so the next page wraps with modulo. With 5
 						// pages, page 5 shows 1.
-						ZukanScript.Update_pageText ((page_now % dataLenth) + 1);
+						ZukanScript.Update_pageText ((page_now % dataLength) + 1);
 					}
 
 				} else if (scrollPosX < ScrollMin) {
@@ -419,7 +419,7 @@ public class MenuScroll : MonoBehaviour {
 						pagePlus = -1;
 						// The previous page wraps backward. With 5 pages, page 1 gives (1 - 2 + 5)
 						// % 5 + 1 = 5.
-						ZukanScript.Update_pageText ((page_now - 2 + dataLenth) % dataLenth + 1);
+						ZukanScript.Update_pageText ((page_now - 2 + dataLength) % dataLength + 1);
 					}
 
 				} else if (pagePlus == 1) {
@@ -443,19 +443,19 @@ public class MenuScroll : MonoBehaviour {
 		
 		// album
 		} else if (mode == 3) {
-			if (dataLenth > 1) {
+			if (dataLength > 1) {
 				if (scrollPosX > 1 - ScrollMin) {
 					if (pagePlus != 1) {
 						PlaySE (SoundControll.fName_kursor);
 						pagePlus = 1;
-						AlbumScript.UpdateArrowAndPageText_byPageNum ((page_now % dataLenth) + 1);
+						AlbumScript.UpdateArrowAndPageText_byPageNum ((page_now % dataLength) + 1);
 					}
 
 				} else if (scrollPosX < ScrollMin) {
 					if (pagePlus != -1) {
 						PlaySE (SoundControll.fName_kursor);
 						pagePlus = -1;
-						AlbumScript.UpdateArrowAndPageText_byPageNum ((page_now - 2 + dataLenth) % dataLenth + 1);
+						AlbumScript.UpdateArrowAndPageText_byPageNum ((page_now - 2 + dataLength) % dataLength + 1);
 					}
 
 				} else if (pagePlus == 1) {

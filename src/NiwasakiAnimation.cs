@@ -13,7 +13,7 @@ public class NiwasakiAnimation : MonoBehaviour {
 	[SerializeField] GameObject DoorRight;
 	[SerializeField] GameObject DoorLeft;
 
-	float tmp = 0;
+	float speed_k = 0;
 
 
 //==扉==
@@ -118,7 +118,7 @@ public class NiwasakiAnimation : MonoBehaviour {
 
 
 	public IEnumerator OpenDoor(){
-		tmp = 1;
+		speed_k = 1;
 		int rand = UnityEngine.Random.Range(0,100);
 		if(rand<80){
 			SoundControll.PlaySE(SoundControll.fName_opDoor,3);
@@ -140,7 +140,7 @@ public class NiwasakiAnimation : MonoBehaviour {
 
 		// The doors pause at the half-open point for one second before sliding fully open.
 		yield return new WaitForSeconds(1);
-		tmp = 3;
+		speed_k = 3;
 		// The second door sound plays only for the plain-opening case (80 of 100 rolls), not for
 		// the two alternate sounds.
 		if(rand<80){
@@ -148,22 +148,22 @@ public class NiwasakiAnimation : MonoBehaviour {
 		}
 		while(DoorRight.transform.localPosition.x< 500){
 			if(!pause){
-				DoorRight.transform.localPosition += Vector3.right*speed*Mathf.Min(Time.deltaTime,Data.Min_deltaTime)*tmp*get_animationSpeed();
+				DoorRight.transform.localPosition += Vector3.right*speed*Mathf.Min(Time.deltaTime,Data.Min_deltaTime)*speed_k*get_animationSpeed();
 				DoorLeft.transform.localPosition = -DoorRight.transform.localPosition;
 				// Multiplies the speed by 1.01 per unpaused frame, so the doors accelerate from 3x
 				// toward the 500 stop.
-				tmp *= 1.01f;
+				speed_k *= 1.01f;
 			}
 			yield return null;
 		}
 	}
 
 	public IEnumerator CloseDoor(){
-		tmp = 4;
+		speed_k = 4;
 		SoundControll.PlaySE(SoundControll.fName_clDoor1,3);
 		while(DoorRight.transform.localPosition.x> 0){
 			if(!pause){
-				DoorRight.transform.localPosition -= Vector3.right*speed*Mathf.Min(Time.deltaTime,Data.Min_deltaTime)*tmp*get_animationSpeed();
+				DoorRight.transform.localPosition -= Vector3.right*speed*Mathf.Min(Time.deltaTime,Data.Min_deltaTime)*speed_k*get_animationSpeed();
 				// Clamps to zero so the doors never overshoot past closed; the closing sound plays
 				// once at that moment.
 				if(DoorRight.transform.localPosition.x< 0){
@@ -575,12 +575,10 @@ public class NiwasakiAnimation : MonoBehaviour {
 	string getTips_retBooskatxt(){
 
 		TipsData tmp = null;
-		if(NiwasakiMain.isNiwasakiTurorial()){
+		if(NiwasakiMain.isNiwasakiTutorial()){
 			tmp = Data.getTipsData_byId("ht001");
 		}
 		if(tmp==null){
-
-			tmp = new TipsData();
 
 			TipsData[] data = Data.getTipsData_All();
 

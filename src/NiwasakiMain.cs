@@ -100,7 +100,7 @@ public class NiwasakiMain : MonoBehaviour {
 		return false;
 	}
 
-	public bool isNiwasakiTurorial(){
+	public bool isNiwasakiTutorial(){
 		if (this.isrun_tutorial == true) {
 			return true;
 		}
@@ -190,13 +190,13 @@ public class NiwasakiMain : MonoBehaviour {
 	////////////////////////////////
 	void setDoorImage(){
 		if (NiwasakiMode == Flag.niwasakiMode.Normal) {
-			setDoorImageNomal ();
+			setDoorImageNormal ();
 		} else {
 			setDoorImageReal ();
 		}
 	}
 
-	void setDoorImageNomal(){
+	void setDoorImageNormal(){
 		if (this.isrun_tutorial == true) {
 			Door_R_Image.sprite = DoorSprites [0];
 			Door_L_Image.sprite = DoorSprites [0];

@@ -515,12 +515,12 @@ public class NiwasakiMenu : MonoBehaviour {
 	private void setDefault_MenuButtonPos(){
 		// Spacing is one fifth of the screen width scaled to a 1280 height. For 1920x1080:
 		// 1920/1080*1280*0.2 ≈ 455, so the five buttons sit at -910, -455, 0, 455, 910.
-		float half_width_3f = ((float)Screen.width / Screen.height * 1280f) * 0.2f;
-		MenuButtonNiwasaki.localPosition = Vector3.left * half_width_3f * 2f;
-		MenuButtonZukan.transform.localPosition = Vector3.left * half_width_3f * 1f;
-		MenuButtonAlbum.transform.localPosition = Vector3.right * half_width_3f * 0f;
-		MenuButtonTorophy.transform.localPosition = Vector3.right * half_width_3f * 1f;
-		MenuButtonMenu.transform.localPosition = Vector3.right * half_width_3f * 2f;
+		float button_interval = ((float)Screen.width / Screen.height * 1280f) * 0.2f;
+		MenuButtonNiwasaki.localPosition = Vector3.left * button_interval * 2f;
+		MenuButtonZukan.transform.localPosition = Vector3.left * button_interval * 1f;
+		MenuButtonAlbum.transform.localPosition = Vector3.right * button_interval * 0f;
+		MenuButtonTorophy.transform.localPosition = Vector3.right * button_interval * 1f;
+		MenuButtonMenu.transform.localPosition = Vector3.right * button_interval * 2f;
 		//============tutorial
 		TutorialMenuButtonZukan.transform.localPosition = MenuButtonZukan.transform.localPosition;
 		TutorialMenuButtonAlbum.transform.localPosition = MenuButtonAlbum.transform.localPosition;

@@ -146,9 +146,9 @@ public class NiwasakiObject : MonoBehaviour
         {
             Dictionary<string, Vector3> spriteDic = new Dictionary<string, Vector3>();
             // Only genre-3 entries with the OFF flag are candidates here.
-            ZukanData[] zudankdatas = Data.getZukanDatas_bygenre(3, (int)Flag.onOffFlag.OFF);
+            ZukanData[] zukandatas = Data.getZukanDatas_bygenre(3, (int)Flag.onOffFlag.OFF);
             int month = datetime.Month;
-            foreach (ZukanData zukan in zudankdatas)
+            foreach (ZukanData zukan in zukandatas)
             {
                 //スキマ祭り抜きのデータから
                 ObjectPosData objpospos = Data.getObjectPosData_byname(zukan.ImageFName);
@@ -320,13 +320,13 @@ public class NiwasakiObject : MonoBehaviour
         // name. Only the first match is counted, and nothing is recorded when no entry matches.
         string spriteName = Obj_Engawa.GetComponent<Image>().sprite.name;
 
-        ZukanData[] zudankdatas = Data.getZukanDatas_bygenre(3, (int)Flag.onOffFlag.ON);
-        for (int i = 0; i < zudankdatas.Length; i++)
+        ZukanData[] zukandatas = Data.getZukanDatas_bygenre(3, (int)Flag.onOffFlag.ON);
+        for (int i = 0; i < zukandatas.Length; i++)
         {
-            if (zudankdatas[i].ImageFName.Equals(spriteName))
+            if (zukandatas[i].ImageFName.Equals(spriteName))
             {
                 //図鑑に出現した表示にする
-                GameControll.ZukanShowCnt_plus(zudankdatas[i].id);
+                GameControll.ZukanShowCnt_plus(zukandatas[i].id);
                 break;
             }
         }

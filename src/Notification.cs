@@ -231,9 +231,9 @@ public class Notification : MonoBehaviour
             Data.Save();
         }
 
-        using (AndroidJavaClass jc_sample = new AndroidJavaClass("com.unity3d.player.myUnityPlayerNativeActivity"))
+        using (AndroidJavaClass jc_notify = new AndroidJavaClass("com.unity3d.player.myUnityPlayerNativeActivity"))
         {
-            jc_sample.CallStatic("cancelNotification");
+            jc_notify.CallStatic("cancelNotification");
         }
     }
 

@@ -12,7 +12,7 @@ public class ObjectScaleChange : MonoBehaviour
     {
         // PingPong yields 0 to 1 and back over Time.time*speed, so one full cycle takes 2/speed
         // seconds; it follows scaled time, so it stops when timeScale is 0.
-        float timeScale = minScale + Mathf.PingPong(Time.time * speed, 1) * (maxScale - minScale);
-        this.gameObject.transform.localScale = new Vector3(timeScale, timeScale, 1f);
+        float scale = minScale + Mathf.PingPong(Time.time * speed, 1) * (maxScale - minScale);
+        this.gameObject.transform.localScale = new Vector3(scale, scale, 1f);
     }
 }

@@ -130,9 +130,9 @@ public class SPControll : MonoBehaviour {
 		TimeSpan ts = datetime - GameControll.gamedata.datetime;
 		
 		if(ts.TotalSeconds>0){
-			int workcout_sec = (int)ts.TotalSeconds;
+			int elapsed_sec = (int)ts.TotalSeconds;
 			// Integer division: whole seconds divided by Get_SP_base, with any remainder dropped.
-			SP_Plus(workcout_sec/GameControll.Get_SP_base());
+			SP_Plus(elapsed_sec/GameControll.Get_SP_base());
 		}
 		// The new time is stored even when it lies before the saved time, so the game clock can go
 		// backward.

@@ -94,17 +94,17 @@ public class Updater
 
                 // Width and height are read big-endian from offsets 16 and 20, where a PNG's IHDR
                 // chunk keeps them; for example, bytes 00 00 02 00 give 512.
-                int index2 = 16;
+                int index = 16;
                 int W = 0, H = 0;
                 int i = 0;
                 for (i = 0; i < 4; i++)
                 {
-                    W = W * 256 + bytes[index2++];
+                    W = W * 256 + bytes[index++];
                 }
 
                 for (i = 0; i < 4; i++)
                 {
-                    H = H * 256 + bytes[index2++];
+                    H = H * 256 + bytes[index++];
                 }
 
                 //横幅×高さのサイズのテクスチャ作成
@@ -151,7 +151,7 @@ public class Updater
             }
             // Bytes 22-23 hold the channel count in this header layout and are passed as
             // AudioClip's channels argument; its length is given in frames, samples per channel.
-            int fmtID = readBinary[23] * 256 + readBinary[22];
+            int channels = readBinary[23] * 256 + readBinary[22];
             int samplingrate = (((readBinary[27] * 256) + readBinary[26]) * 256 + readBinary[25]) * 256 + readBinary[24];
             int fileSize = 0;
             fileSize = (((readBinary[43] * 256) + readBinary[42]) * 256 + readBinary[41]) * 256 + readBinary[40];
@@ -196,7 +196,7 @@ public class Updater
                 musicData[i] = (musicSource * 2) / (float)hosei;
             }
 
-            AudioClip audioClip = AudioClip.Create(fName, musicData.Length / fmtID, fmtID, samplingrate, false, false);
+            AudioClip audioClip = AudioClip.Create(fName, musicData.Length / channels, channels, samplingrate, false, false);
             audioClip.SetData(musicData, 0);
             AudioClips.Add(fName, audioClip);
         }
