@@ -12,8 +12,6 @@ public class MenuButtons : MonoBehaviour {
 
 	public string pushButton;
 
-	static Dictionary<string, int> ic;
-
 	public void pushMenuButton() {
 		switch (pushButton) {
 		case "NiwasakiButton":

@@ -7,10 +7,6 @@ public class NiwasakiTokusyu : MonoBehaviour {
 	[SerializeField]private GameObject SoraObj;
 	[SerializeField]private GameObject NiwaObj;
 
-    public NiwasakiTokusyu()
-    {
-    }
-
     //========== func. ==========
 
 	//デフォルト

@@ -18,10 +18,6 @@ public class NotFoundObjScript : MonoBehaviour {
 
 	private string NotFoundFacebook="Facebookアプリが\nみつかりませんでした。";
 
-    public NotFoundObjScript()
-    {
-    }
-
     //========== func. ==========
 
 	//アプリがありません　ダイアログの文言を設定する

@@ -30,10 +30,6 @@ public class Other_TIPS : MonoBehaviour
 	/// </summary>
 	[SerializeField] private Sprite[] NumSprite;//1〜0と、空文字のスプライト
 
-    public Other_TIPS()
-    {
-    }
-
     //========== func. ==========
 
 	//「その他」メニューの、TIPSを開く
