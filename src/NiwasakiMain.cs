@@ -1235,7 +1235,7 @@ public class NiwasakiMain : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Waits until waitBreak is called from outside, presumably a tap handler.
+    /// Waits until waitBreak is called: the tutorial's tap.
     /// </summary>
     IEnumerator WaitInputTouch(){
 		this.wait = true;

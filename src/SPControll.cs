@@ -131,7 +131,8 @@ public class SPControll : MonoBehaviour {
 		
 		if(ts.TotalSeconds>0){
 			int elapsed_sec = (int)ts.TotalSeconds;
-			// Integer division: whole seconds divided by Get_SP_base, with any remainder dropped.
+			// Whole seconds divided by the seconds per point, so a part point is added too; only the
+			// part second is dropped.
 			SP_Plus(elapsed_sec/GameControll.Get_SP_base());
 		}
 		// The new time is stored even when it lies before the saved time, so the game clock can go

@@ -111,7 +111,7 @@ public class OpenListTokusyuData
 	public string NiwaObjName;
 	public Vector2 NiwaObjPos;
 	/// <summary>
-	/// Flag carried with the row; the code shown never reads it.
+	/// 1 shows the premium door; 10 to 29 shows the shadow door and is handed to DoorShadow.shadowOn.
 	/// </summary>
 	public int Shoji_flg;
 }
@@ -159,11 +159,14 @@ public class AnimationData
 	public string name;						// キャラクターの名前
 	public string zukanId;
 	/// <summary>
-	/// Only 0, 1 and 4 are listed as meaningful values.
+	/// 0 keeps the first frame; NiwasakiAnimation moves types 2 to 5 and acts on 7 (warp), 8 (tip),
+	/// 9 (reward) and 10 (stamp).
 	/// </summary>
 	public int AnimationType;				// アニメーションの種類フラグ  今のところ0:通常増殖　1:平行移動のみ　4:ループ（増殖なし・移動なし）
 	/// <summary>
-	/// Loop count, used together with AnimationType.
+	/// What follows the last frame in the garden: 1 starts again, 2 goes back to the second-to-last
+	/// frame, 3 plays back and forth, any other value holds it. The encyclopedia list only tells 2
+	/// from a restart.
 	/// </summary>
 	public int loop;						// ループ回数
 	public string[][] Animations;			// 移り変わる画像一覧
