@@ -835,11 +835,6 @@ public class NiwasakiMain : MonoBehaviour {
 		int i;
 		int rand = 0;
 
-		//キャラクターA
-		string CA_id = string.Empty;
-		string CB_id = string.Empty;
-		string CC_id = string.Empty;
-
 		//アニメーションA
 		string CA_anime = string.Empty;
 		string CB_anime = string.Empty;

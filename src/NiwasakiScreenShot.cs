@@ -318,7 +318,7 @@ public class NiwasakiScreenShot : MonoBehaviour {
 	private string ScreenShotPath(int num) {
 		// ファイル名を作成
 		string dirPath = Application.persistentDataPath + "/" + Data.dirScreenShot;
-		DirectoryInfo DI = System.IO.Directory.CreateDirectory(dirPath);
+		System.IO.Directory.CreateDirectory(dirPath);
 
 		return dirPath + "screenshot" + num.ToString("D8") + ".png";
 	}
