@@ -108,14 +108,13 @@ public class SNS : MonoBehaviour
 		if(check_installed_package(TWITTER_PNAME)) {
 			// Clears earlier temp images first, so only the newest shared file stays in TMP_IMAGE.
 			DeleteTMPImage();
-			// The local dir_path hides the field; it is the full file path, named by time down to
-			// hundredths of a second, e.g. 2024010112304512.png.
-			string dir_path = this.dir_path + GameControll.getDateTime().ToString("yyyyMMddHHmmssff") + ".png";
+			// Named by time down to hundredths of a second, e.g. 2024010112304512.png.
+			string file_path = this.dir_path + GameControll.getDateTime().ToString("yyyyMMddHHmmssff") + ".png";
 			// Must run after DeleteTMPImage, which removes the directory itself.
 			Directory.CreateDirectory(this.dir_path);
 			byte[] pngData = tex.EncodeToPNG();
-			File.WriteAllBytes(dir_path, pngData);
-			StartCoroutine(ActionSendCor(getTwitterText(), "image/png", string.Empty, dir_path, TWITTER_PNAME, null));
+			File.WriteAllBytes(file_path, pngData);
+			StartCoroutine(ActionSendCor(getTwitterText(), "image/png", string.Empty, file_path, TWITTER_PNAME, null));
 			return true;
 		}
 		return false;
@@ -142,11 +141,11 @@ public class SNS : MonoBehaviour
 	public bool FaceBook_Button (Texture2D tex) {
 		if(check_installed_package(FACEBOOK_PNAME)){
 			DeleteTMPImage();
-			string dir_path = this.dir_path + GameControll.getDateTime().ToString("yyyyMMddHHmmssff") + ".png";
+			string file_path = this.dir_path + GameControll.getDateTime().ToString("yyyyMMddHHmmssff") + ".png";
 			Directory.CreateDirectory(this.dir_path);
 			byte[] pngData = tex.EncodeToPNG();
-			File.WriteAllBytes(dir_path, pngData);
-			StartCoroutine(ActionSendCor(string.Empty, "image/png", string.Empty, dir_path, FACEBOOK_PNAME, null));
+			File.WriteAllBytes(file_path, pngData);
+			StartCoroutine(ActionSendCor(string.Empty, "image/png", string.Empty, file_path, FACEBOOK_PNAME, null));
 			return true;
 		}
 		return false;
